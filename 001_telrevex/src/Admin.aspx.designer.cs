@@ -1,0 +1,67 @@
+namespace telrevex {
+    
+    
+    /// <summary>
+    /// Admin 的类。
+    /// </summary>
+    /// <remarks>
+    /// 自动生成的字段。
+    /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+    /// </remarks>
+    public partial class Admin {
+        
+        /// <summary>
+        /// PageHead1 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::telrevex.PageHead PageHead1;
+        
+        /// <summary>
+        /// ph_Part 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.WebControls.PlaceHolder ph_Part;
+        
+        /// <summary>
+        /// PageFoot1 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::telrevex.PageFoot PageFoot1;
+        
+        /// <summary>
+        /// frm_Admin 控件。
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.HtmlControls.HtmlForm frm_Admin;
+        
+        /// <summary>
+        /// Profile 属性。
+        /// </summary>
+        protected new global::System.Web.Profile.DefaultProfile Profile {
+            get {
+                return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile));
+            }
+        }
+        
+        /// <summary>
+        /// ApplicationInstance 属性。
+        /// </summary>
+        protected new global::ASP.global_asax ApplicationInstance {
+            get {
+                return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
+            }
+        }
+    }
+}

@@ -1,0 +1,94 @@
+namespace telrevex
+{
+    using Prirolor.DataHandle.OleDb;
+    using telrevex.Layout;
+    using System;
+    using System.Data.OleDb;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+
+    public class PagePart_PagePanelGBookEdit : LanguageInit_UserControl
+    {
+        protected Repeater rpt_Smilies;
+        protected TextBox txt_CheckCode;
+        protected HtmlTextArea entry;
+        protected HtmlTextArea message;
+        protected HtmlForm frm_MsgEdit;
+        protected Button btn_Save;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (this.Page.IsPostBack)
+            {
+                return;
+            }
+
+            this.GBook_Init();
+            this.btn_Save.Text = lan.T_post;
+            var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
+            dataHandle.TargetTableName = "blog_Smilies";
+            dataHandle.DbSelectArrayFields = "sm_id";
+            this.rpt_Smilies.DataSource = (object)dataHandle.ExecuteDataSet().Tables[0].DefaultView;
+            this.rpt_Smilies.DataBind();
+            dataHandle.Close();
+            this.ViewState.Add("ReUrl", (object)this.Request.UrlReferrer);
+        }
+
+        protected void btn_Save_Click(object sender, EventArgs e)
+        {
+            string str = "";
+            int int32 = int.Parse(this.Request.QueryString["id"]);
+            string text1 = this.message.Value;
+            string text2 = this.txt_CheckCode.Text;
+            if (text1.Trim() == "")
+                str += string.Format("<li>{0}</li>", (object)lan.T_content_blank);
+            if (this.Request.Cookies["CheckCode_msg"] == null || text2 != this.Request.Cookies["CheckCode_msg"].Value)
+                str += string.Format("<li>{0}</li>", (object)lan.T_scode_invalid);
+            if (str != "")
+            {
+                this.Cache["ErrMessage"] = (object)(string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str);
+                this.Cache["ErrCategory"] = (object)lan.T_login_error;
+                this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+            }
+            else
+            {
+                var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
+                dataHandle.TargetTableName = "GuestBook";
+                dataHandle.DbParameterAdd("gb_reply", text1, OleDbType.LongVarChar);
+                dataHandle.DbParameterAdd("gb_replyUsername", this.Request.Cookies["blUser"].Value.ToString(), OleDbType.VarChar);
+                dataHandle.DbParameterAdd("gb_replyTime", "NOW()");
+                dataHandle.DbConditionAdd("gb_id", int32.ToString(), OleDbType.BigInt);
+                int num = (int)dataHandle.ExecuteUpdate();
+                dataHandle.Close();
+                var blogDefaultLayout = new BlogDefaultLayout();
+                blogDefaultLayout.PageCacheClear("Page");
+                this.Response.Redirect(this.ViewState["ReUrl"].ToString());
+            }
+        }
+
+        private void GBook_Init()
+        {
+            if (this.Request.QueryString["id"] == null)
+            {
+                this.Cache["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)lan.T_no_entry);
+                this.Cache["ErrCategory"] = (object)lan.T_guestbook;
+                this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+            }
+            int num = int.Parse(this.Request.QueryString["id"]);
+            var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
+            dataHandle.TargetTableName = "GuestBook";
+            dataHandle.DbSelectRecordFields = "gb_content, gb_reply";
+            dataHandle.DbConditionAdd("gb_id", num.ToString(), OleDbType.BigInt);
+            OleDbDataReader oleDbDataReader = dataHandle.ExecuteReader();
+            while (oleDbDataReader.Read())
+            {
+                this.entry.Value = oleDbDataReader["gb_content"].ToString();
+                this.message.Value = oleDbDataReader["gb_reply"].ToString();
+            }
+
+            oleDbDataReader.Close();
+            dataHandle.Close();
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.OleDb;
+using Prirolor.DataHandle.OleDb;
+
+namespace telrevex
+{
+	public class PagePart_PagePanelUser : LanguageInit_UserControl
+	{
+		protected TextBox txt_UserName;
+		protected TextBox txt_Password;
+		protected TextBox txt_CheckCode;
+		protected Button btn_Login;
+		protected View view_Login;
+		protected Literal ltl_UserName;
+		protected HyperLink hlnk_LoginOut;
+		protected View view_LoginSucceed;
+		protected MultiView UserStateView;
+
+		protected void Page_Load(object sender, EventArgs e)
+		{
+			if (!Page.IsPostBack)
+			{
+				btn_Login.Text = lan.T_login;
+				hlnk_LoginOut.Text = lan.T_logout;
+				if (Request.Cookies["blUser"] != null)
+				{
+					UserStateView.ActiveViewIndex = 1;
+					ltl_UserName.Text = Request.Cookies["blUser"].Value;
+				}
+				else
+				{
+					UserStateView.ActiveViewIndex = 0;
+				}
+			}
+		}
+
+		protected void btn_Login_Click(object sender, EventArgs e)
+		{
+			string ErrMessage = "";
+			string UserName = txt_UserName.Text;
+			string Password = txt_Password.Text;
+			string CheckCode = txt_CheckCode.Text;
+
+
+			if (UserName.Trim() == "") { ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid); }
+			if (Password.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid); }
+			if (Request.Cookies["CheckCode_login"] == null || CheckCode != Request.Cookies["CheckCode_login"].Value) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
+
+			if (ErrMessage != "")
+			{
+				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
+				Cache["ErrMessage"] = ErrMessage;
+				Cache["ErrCategory"] = lan.T_login_error;
+				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+				return;
+			}
+
+			Password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(Password, "md5").Substring(5, 20).Trim();
+
+			DataHandle dh = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
+			dh.TargetTableName = "blog_User";
+			dh.DbConditionAdd("user_name", UserName, OleDbType.VarChar);
+			dh.DbConditionAdd("user_password", Password, OleDbType.VarChar);
+			if (dh.ExecuteHasRows())
+			{
+				dh.Close();
+
+				HttpCookie cookie = new HttpCookie("blUser", UserName);
+				cookie.Expires = System.DateTime.MinValue;
+				Response.Cookies.Add(cookie);
+
+				Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
+				Cache["MsgBoxMessage"] = lan.T_login_already;
+				Response.Redirect("BlogEdit.aspx?act=MsgBox");
+				return;
+			}
+			else
+			{
+				dh.Close();
+
+				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete);
+				ErrMessage += string.Format("<li>{0}</li>", lan.T_login_fail);
+				Cache["ErrMessage"] = ErrMessage;
+				Cache["ErrCategory"] = lan.T_login_error;
+				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+			}
+
+		}
+	}
+}
