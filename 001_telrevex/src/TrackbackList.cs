@@ -115,11 +115,11 @@ namespace telrevex
             
             if (key == "")
             {
-                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "");
+                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "&act=List");
             }
             else
             {
-                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "&q=" + key);
+                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "&act=List&q=" + key);
             }
 
             ltl_Page_Head_Navigate.Text = strPage_Navigate;

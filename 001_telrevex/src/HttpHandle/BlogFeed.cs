@@ -123,7 +123,7 @@ namespace telrevex.HttpHandle
                         tempstr = odrLatestArticles["log_content"].ToString();
                     }
                     strRss.AppendFormat("      <description><![CDATA[{0}]]></description>\r\n", tempstr);
-                    strRss.AppendFormat("      <wfw:commentRss><![CDATA[{0}Feed.aspx?q=comment&id={1}]]></wfw:commentRss>\r\n", cache["baseURL"].ToString(), odrLatestArticles["log_id"].ToString());
+                    strRss.AppendFormat("      <wfw:commentRss><![CDATA[{0}Feed.ashx?q=comment&id={1}]]></wfw:commentRss>\r\n", cache["baseURL"].ToString(), odrLatestArticles["log_id"].ToString());
                     strRss.Append("    </item>\r\n");
                 }
             }
