@@ -152,8 +152,12 @@ namespace System.Data.OleDb
             return Fill(table);
         }
 
+        /// <summary>Like OleDb's adapter, opens a closed connection for the fill and closes it again.</summary>
         public int Fill(DataTable table)
         {
+            bool opened = command.Connection.State == ConnectionState.Closed;
+            if (opened)
+                command.Connection.Open();
             OleDbDataReader reader = command.ExecuteReader();
             try
             {
@@ -171,6 +175,8 @@ namespace System.Data.OleDb
             finally
             {
                 reader.Close();
+                if (opened)
+                    command.Connection.Close();
             }
         }
     }

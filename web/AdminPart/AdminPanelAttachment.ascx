@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="telrevex.AdminPart_AdminPanelAttachment" %>
+<asp:Literal ID="ltl_Attachment" runat="server" />

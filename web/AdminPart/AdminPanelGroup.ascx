@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="telrevex.AdminPart_AdminPanelGroup" %>
