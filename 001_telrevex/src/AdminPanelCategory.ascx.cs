@@ -127,8 +127,34 @@ namespace telrevex
 
             dh.Close();
         }
+        /// <summary>
+        /// 把选中分类的日志移到 moveTo 所选的分类，并重新计算这些分类的日志数
+        /// </summary>
         private void Category_Move()
         {
+            string selected = Request.Form["selected"];
+            string moveTo = Request.Form["moveTo"];
+            if (selected == null || moveTo == null)
+                return;
+            DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
+            dh.TargetTableName = "blog_Article";
+            dh.DbParameterAdd("log_catID", moveTo, System.Data.OleDb.OleDbType.BigInt);
+            dh.DbConditionAdd("log_catID IN (" + IdList(selected) + ")", "");
+            dh.ExecuteUpdate();
+            foreach (string id in IdList(selected + "," + moveTo).Split(Convert.ToChar(",")))
+            {
+                dh.Reset();
+                dh.TargetTableName = "blog_Article";
+                dh.DbSelectRecordFields = "VCount";
+                dh.DbConditionAdd("log_catID", id, System.Data.OleDb.OleDbType.BigInt);
+                int count = dh.ExecuteRecordCount();
+                dh.Reset();
+                dh.TargetTableName = "blog_Category";
+                dh.DbParameterAdd("cat_artCount", count, System.Data.OleDb.OleDbType.BigInt);
+                dh.DbConditionAdd("cat_id", id, System.Data.OleDb.OleDbType.BigInt);
+                dh.ExecuteUpdate();
+            }
+            dh.Close();
         }
         private void Category_Delete()
         {

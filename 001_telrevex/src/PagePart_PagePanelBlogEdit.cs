@@ -69,7 +69,7 @@ namespace telrevex
                     string str3 = string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str1;
                     this.Cache["ErrMessage"] = (object)str3;
                     this.Cache["ErrCategory"] = (object)lan.T_new_article;
-                    this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
+                    this.Response.Redirect("BlogEdit.aspx?act=ErrMsg", false);
                 }
                 else
                 {
@@ -85,6 +85,7 @@ namespace telrevex
                     dataHandle.DbParameterAdd("log_selected", num5.ToString(), OleDbType.TinyInt);
                     dataHandle.DbParameterAdd("log_postTime", dateString, OleDbType.Date);
                     dataHandle.DbParameterAdd("log_ip", userHostAddress, OleDbType.VarChar);
+                    this.blog_Category_Update(num3, text1);
                     if (num3 > 0)
                     {
                         dataHandle.DbConditionAdd("log_id", num3.ToString(), OleDbType.BigInt);
@@ -94,7 +95,6 @@ namespace telrevex
                     {
                         int num6 = (int)dataHandle.ExecuteInsert();
                     }
-                    this.blog_Category_Update(num3, text1);
                     if (num3 == 0)
                     {
                         this.Cache["MsgBoxUrl"] = (object)"Default.aspx";

@@ -74,6 +74,8 @@ namespace telrevex
                 dataHandle.DbParameterAdd("user_hideEmail", num2.ToString(), System.Data.OleDb.OleDbType.TinyInt);
                 if (text3 != "")
                     dataHandle.DbParameterAdd("user_password", text3, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbConditionAdd("user_name", str2, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbConditionAdd("user_password", str3, System.Data.OleDb.OleDbType.VarChar);
                 int num3 = (int)dataHandle.ExecuteUpdate();
                 dataHandle.Close();
                 if (num3 > 0)
