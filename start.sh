@@ -13,6 +13,7 @@ if [ -n "${SITE_DIR:-}" ]; then
   [ -f "$SITE_DIR/Web.config" ] || { mkdir -p "$SITE_DIR"; cp -r "$here/web/." "$SITE_DIR/"; rm -f "$SITE_DIR/App_Data/telrevex.db"; }
   root=$(cd "$SITE_DIR" && pwd)
 fi
+mkdir -p "$root/uploads" "$root/dbback"
 if [ ! -f "$root/App_Data/telrevex.db" ]; then
   python3 - "$root/App_Data" "http://127.0.0.1:$PORT/" <<'PY'
 import sqlite3, sys

@@ -202,7 +202,7 @@ public class OwnerTests(Site site)
         string code2 = owner.CheckCode("msg");
         owner.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "M"), ("GBook$txt_gb_Email", "m@example.org"),
             ("GBook$message", "Doomed message"), ("GBook$txt_CheckCode", code2));
-        string gb = Regex.Match(owner.Get("Default.aspx?act=Gb"), "act=MsgDelete&id=(\\d+)").Groups[1].Value;
+        string gb = Regex.Match(owner.Get("Default.aspx?act=Gb&q=Doomed+message"), "act=MsgDelete&id=(\\d+)").Groups[1].Value;
         Assert.DoesNotContain("Doomed message", owner.Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
         Assert.Contains("您没有权限，请先登录。", new Browser().Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
     }

@@ -93,7 +93,8 @@ public sealed class Browser
         string page = Get(path);
         var form = new List<KeyValuePair<string, string>>();
         foreach (Match hidden in Regex.Matches(page, "<input type=\"hidden\" name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-            form.Add(new(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
+            if (!fields.Any(f => f.Name == hidden.Groups[1].Value))
+                form.Add(new(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
         form.AddRange(fields.Select(f => new KeyValuePair<string, string>(f.Name, f.Value)));
         if (button != null) form.Add(new(button, "go"));
         return Follow(Send(HttpMethod.Post, path, new FormUrlEncodedContent(form), Site.BaseUrl + path), path);
