@@ -115,11 +115,11 @@ public class OwnerTests(Site site)
     {
         var owner = site.Owner();
         int target = site.PostArticle(owner, "Ping target");
-        site.PostArticle(owner, "Pinging article", trackback: $"{Site.BaseUrl}Trackback.aspx?id={target}");
+        site.PostArticle(owner, "Pinging article", "Pinging body", trackback: $"{Site.BaseUrl}Trackback.aspx?id={target}");
         for (int i = 0; i < 50 && !owner.Get("PermaLink.aspx?id=" + target).Contains("引用</a> (1)"); i++)
             Thread.Sleep(200);
         Assert.Contains("引用</a> (1)", owner.Get("PermaLink.aspx?id=" + target));
-        Assert.Contains("Pinging article", owner.Get("Trackback.aspx?act=List"));
+        Assert.Contains("Pinging article", owner.Get("Trackback.aspx?act=List&q=Pinging+body"));
     }
 
     [Fact]

@@ -144,6 +144,11 @@ public class ReaderTests(Site site)
         Assert.Contains("Tracked article", list);
         Assert.Contains("otters", visitor.Get("Trackback.aspx?act=List&q=otters"));
         Assert.DoesNotContain("otters", visitor.Get("Trackback.aspx?act=List&q=zzzz"));
+
+        for (int i = 0; i < 20; i++)
+            visitor.Send(HttpMethod.Post, "Trackback.aspx?id=" + id, new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = "http://example.org/" + i }));
+        Assert.Contains("<a href=\"?page=2&act=List\"> 2 </a>", visitor.Get("Trackback.aspx?act=List"));
+        Assert.Contains("<span class=\"pagelink-current\">2</span>", visitor.Get("Trackback.aspx?page=2&act=List"));
     }
 
     [Fact]

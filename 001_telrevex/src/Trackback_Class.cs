@@ -99,6 +99,7 @@ namespace telrevex
             dhLogInfo.ExecuteUpdate();
 
             dhLogInfo.Close();
+            new Layout.BlogDefaultLayout().PageCacheClear("Page");
 
             return RespondMsg(null);
         }
