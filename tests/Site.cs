@@ -27,7 +27,12 @@ public sealed class Site : IDisposable
             {
                 if (client.GetAsync(BaseUrl + "Default.aspx").Result.StatusCode == HttpStatusCode.OK) break;
             }
-            catch (AggregateException) when (DateTime.Now < until) { }
+            catch (AggregateException) { }
+            if (DateTime.Now > until)
+            {
+                Dispose();
+                throw new TimeoutException("The site did not serve " + BaseUrl + "Default.aspx");
+            }
         }
     }
 
