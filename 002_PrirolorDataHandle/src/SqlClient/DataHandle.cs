@@ -215,9 +215,9 @@ namespace Prirolor.DataHandle.SqlClient
                     throw new Exception("DbParameterAdd(string Field, string Value)数据字段格式有问题！");
                 opc.Add(Field, dbtype).Value = Value;
                 if (SqlUpdateField == "")
-                    SqlUpdateField = string.Format(" {0} = ? ", Field);
+                    SqlUpdateField = string.Format(" {0} = @{0} ", Field);
                 else
-                    SqlUpdateField += string.Format(", {0} = ? ", Field);
+                    SqlUpdateField += string.Format(", {0} = @{0} ", Field);
 
                 if (SqlInsertFields == "")
                     SqlInsertFields = Field;
@@ -225,9 +225,9 @@ namespace Prirolor.DataHandle.SqlClient
                     SqlInsertFields += ", " + Field;
 
                 if (SqlInsertValues == "")
-                    SqlInsertValues = "?";
+                    SqlInsertValues = "@" + Field;
                 else
-                    SqlInsertValues += ", ?";
+                    SqlInsertValues += ", @" + Field;
 
             }
             catch (Exception printError)
@@ -250,18 +250,18 @@ namespace Prirolor.DataHandle.SqlClient
                     throw new Exception("DbParameterAdd(string Field, int Value)数据字段格式有问题！");
                 opc.Add(Field, dbtype).Value = Value;
                 if (SqlUpdateField == "")
-                    SqlUpdateField = string.Format(" {0} = ? ", Field);
+                    SqlUpdateField = string.Format(" {0} = @{0} ", Field);
                 else
-                    SqlUpdateField += string.Format(", {0} = ? ", Field);
+                    SqlUpdateField += string.Format(", {0} = @{0} ", Field);
                 if (SqlInsertFields == "")
                     SqlInsertFields = Field;
                 else
                     SqlInsertFields += ", " + Field;
 
                 if (SqlInsertValues == "")
-                    SqlInsertValues = "?";
+                    SqlInsertValues = "@" + Field;
                 else
-                    SqlInsertValues += ", ?";
+                    SqlInsertValues += ", @" + Field;
             }
             catch (Exception printError)
             {
@@ -344,9 +344,9 @@ namespace Prirolor.DataHandle.SqlClient
                 opc.Add(Field, dbtype).Value = Value;
 
                 if (SqlCondition == "")
-                    SqlCondition = string.Format(" WHERE {0}= ? ", Field);
+                    SqlCondition = string.Format(" WHERE {0}= @{0} ", Field);
                 else
-                    SqlCondition += string.Format("AND {0}= ? ", Field);
+                    SqlCondition += string.Format("AND {0}= @{0} ", Field);
             }
             catch (Exception printError)
             {
@@ -369,9 +369,9 @@ namespace Prirolor.DataHandle.SqlClient
                 opc.Add(Field, dbtype).Value = Value;
 
                 if (SqlCondition == "")
-                    SqlCondition = string.Format(" WHERE {0}= ? ", Field);
+                    SqlCondition = string.Format(" WHERE {0}= @{0} ", Field);
                 else
-                    SqlCondition += string.Format("AND {0}= ? ", Field);
+                    SqlCondition += string.Format("AND {0}= @{0} ", Field);
             }
             catch (Exception printError)
             {
