@@ -170,12 +170,8 @@ public class OwnerTests(Site site)
         var owner = site.Owner();
         string cat = NewCategory(owner, "Deleting");
         int id = site.PostArticle(owner, "Doomed article", category: cat);
-        string code = owner.CheckCode("comm");
-        owner.Submit("PermaLink.aspx?id=" + id, "btn_Save", ("txt_comm_username", "C"), ("txt_comm_Email", "c@example.org"),
-            ("message", "Doomed comment one"), ("txt_CheckCode", code));
-        code = owner.CheckCode("comm");
-        owner.Submit("PermaLink.aspx?id=" + id, "btn_Save", ("txt_comm_username", "C"), ("txt_comm_Email", "c@example.org"),
-            ("message", "Doomed comment two"), ("txt_CheckCode", code));
+        Site.PostComment(owner, id, "C", "Doomed comment one");
+        Site.PostComment(owner, id, "C", "Doomed comment two");
         for (int i = 0; i < 2; i++)
             owner.Send(HttpMethod.Post, "Trackback.aspx?id=" + id, new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = "http://example.org/" + i, ["excerpt"] = "doomed ping " + i }));
 

@@ -67,9 +67,7 @@ public class ReaderTests(Site site)
             ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "x"), ("GBook$txt_CheckCode", "wrong")));
 
         int id = site.PostArticle(site.Owner(), "Article for the comment list");
-        code = visitor.CheckCode("comm");
-        visitor.Submit("PermaLink.aspx?id=" + id, "btn_Save", ("txt_comm_username", "Lister"), ("txt_comm_Email", "l@example.org"),
-            ("message", "A comment about penguins"), ("txt_CheckCode", code));
+        Site.PostComment(visitor, id, "Lister", "A comment about penguins");
         string comments = visitor.Get("Default.aspx?act=Comment");
         Assert.Contains("A comment about penguins", comments);
         Assert.Contains("<span class=\"pagelink-current\">1</span>", comments);
@@ -97,9 +95,7 @@ public class ReaderTests(Site site)
         var owner = site.Owner();
         int id = site.PostArticle(owner, "Featured feed item", selected: true);
         var visitor = new Browser();
-        string code = visitor.CheckCode("comm");
-        visitor.Submit("PermaLink.aspx?id=" + id, "btn_Save", ("txt_comm_username", "Feeder"), ("txt_comm_Email", "f@example.org"),
-            ("message", "Comment in the feed"), ("txt_CheckCode", code));
+        Site.PostComment(visitor, id, "Feeder", "Comment in the feed");
 
         string feed = visitor.Get("Feed.ashx");
         Assert.StartsWith("<?xml", feed);

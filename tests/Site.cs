@@ -66,6 +66,11 @@ public sealed class Site : IDisposable
         string list = owner.Get("Default.aspx?q=" + Uri.EscapeDataString(title));
         return int.Parse(Regex.Match(list, "href=\"PermaLink.aspx\\?id=(\\d+)\">" + Regex.Escape(title) + "<").Groups[1].Value);
     }
+
+    /// <summary>Posts a comment on an article with the right check code.</summary>
+    public static void PostComment(Browser browser, int article, string author, string text) =>
+        browser.Submit("PermaLink.aspx?id=" + article, "btn_Save", ("txt_comm_username", author), ("txt_comm_Email", "someone@example.org"),
+            ("message", text), ("txt_CheckCode", browser.CheckCode("comm")));
 }
 
 [CollectionDefinition("site")]
