@@ -66,6 +66,17 @@ public class HomePageTests(Site site)
     }
 
     [Fact]
+    public void ArticleList_ShowsTheOpeningOfALongArticleWithALinkToTheRest()
+    {
+        string body = "<p>" + string.Concat(Enumerable.Repeat("word ", 60)) + "tailword</p>";
+        int id = site.PostArticle(site.Owner(), "Long article", body);
+        string list = Browser.Content(new Browser().Get("Default.aspx?q=Long+article"));
+        Assert.Contains(string.Concat(Enumerable.Repeat("word ", 40)) + "... <a href=\"PermaLink.aspx?id=" + id + "\" class=\"more\">", list);
+        Assert.DoesNotContain("tailword", list);
+        Assert.Contains("tailword", new Browser().Get("PermaLink.aspx?id=" + id));
+    }
+
+    [Fact]
     public void Paging_PastFifteenPagesShowsAWindowOfFifteenWithFirstAndLastLinks()
     {
         var owner = site.Owner();
