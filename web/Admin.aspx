@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="telrevex.Admin" %>
 <!DOCTYPE html>
 <html>
-<head><title>Admin - <%= Cache["blogTitle"] %></title></head>
+<head><meta charset="utf-8" /><title>Admin - <%= Cache["blogTitle"] %></title></head>
 <body>
 <form id="frm_Admin" runat="server">
 <uc:PageHead ID="PageHead1" runat="server" />

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="telrevex.BlogEdit" %>
 <!DOCTYPE html>
 <html>
-<head><title><%= Cache["blogTitle"] %></title></head>
+<head><meta charset="utf-8" /><title><%= Cache["blogTitle"] %></title></head>
 <body>
 <uc:PageHead ID="PageHead1" runat="server" />
 <div id="main"><div id="content"><asp:PlaceHolder ID="phControl" runat="server" /></div></div>

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="telrevex._Default" %>
 <!DOCTYPE html>
 <html>
-<head><title><%= Cache["blogTitle"] %></title></head>
+<head><meta charset="utf-8" /><title><%= Cache["blogTitle"] %></title></head>
 <body>
 <form id="frm_Default" runat="server">
 <uc:PageHead ID="PageHead1" runat="server" />

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" Inherits="telrevex.PermaLink" %>
 <!DOCTYPE html>
 <html>
-<head><title><%= blog_Title %> - <%= Cache["blogTitle"] %></title></head>
+<head><meta charset="utf-8" /><title><%= blog_Title %> - <%= Cache["blogTitle"] %></title></head>
 <body>
 <form id="frm_PermaLink" runat="server">
 <uc:PageHead ID="PageHead1" runat="server" />
