@@ -83,6 +83,8 @@ public class AdminTests(Site site)
         string panel = owner.Get("Admin.aspx?in=Category");
         string source = Regex.Match(panel, "name=\"id\" value=\"(\\d+)\" /><input type=\"text\" name=\"name\" value=\"Source cat\"").Groups[1].Value;
         Assert.Contains($"name=\"order\" size=\"3\" value=\"7\"", panel);
+        Assert.Matches($"name=\"hidden\" value=\"{source}\" checked", panel);
+        Assert.Matches($"name=\"locked\" value=\"{source}\" checked", panel);
 
         owner.Submit("Admin.aspx?in=Category", "Category$btn_Execute", Action("Category", "update"), ("id", "0"), ("name", "Target cat"), ("order", "8"));
         panel = owner.Get("Admin.aspx?in=Category");
@@ -142,6 +144,7 @@ public class AdminTests(Site site)
         string panel = owner.Get("Admin.aspx?in=Filter");
         string wf = Regex.Match(panel, "name=\"id\" value=\"(\\d+)\" /><input type=\"text\" name=\"text\" value=\"badword\"").Groups[1].Value;
         Assert.Contains("<option value=\"1\" selected>Forbid</option>", panel);
+        Assert.Matches($"name=\"regexp\" value=\"{wf}\" checked", panel);
 
         owner.Submit("Admin.aspx?in=Filter", "Filter$btn_Execute", Action("Filter", "update"), ("id", wf), ("text", "worse"), ("replace", "###"),
             ("mode", "0"), ("regexp", "a," + wf), ("id", "0"), ("text", ""), ("replace", ""), ("mode", "0"));

@@ -63,6 +63,32 @@ namespace telrevex
             string[] names = Request.Form["name"].Split(Convert.ToChar(","));
             string[] orders = Request.Form["order"].Split(Convert.ToChar(","));
             DataHandle dh = new DataHandle(Application["Prirolor.DataHandle.OleDb"].ToString());
+            string hidden = Request.Form["hidden"];
+            if (hidden != null)
+            {
+                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_hidden =1 WHERE cat_id IN (" + IdList(hidden) + ")");
+                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_hidden =0 WHERE cat_id NOT IN (" + IdList(hidden) + ")");
+            }
+            else
+            {
+                dh.TargetTableName = "blog_Category";
+                dh.DbParameterAdd("cat_hidden", "0", System.Data.OleDb.OleDbType.TinyInt);
+                dh.ExecuteUpdate();
+            }
+            dh.Reset();
+            string locked = Request.Form["locked"];
+            if (locked != null)
+            {
+                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_locked =1 WHERE cat_id IN (" + IdList(locked) + ")");
+                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_locked =0 WHERE cat_id NOT IN (" + IdList(locked) + ")");
+            }
+            else
+            {
+                dh.TargetTableName = "blog_Category";
+                dh.DbParameterAdd("cat_locked", "0", System.Data.OleDb.OleDbType.TinyInt);
+                dh.ExecuteUpdate();
+            }
+            dh.Reset();
             for (int i = 0; i < ids.Length; ++i)
             {
                 dh.TargetTableName = "blog_Category";
@@ -97,32 +123,6 @@ namespace telrevex
                     }
                 }
                 dh.Reset();
-            }
-            dh.Reset();
-            string hidden = Request.Form["hidden"];
-            if (hidden != null)
-            {
-                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_hidden =1 WHERE cat_id IN (" + IdList(hidden) + ")");
-                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_hidden =0 WHERE cat_id NOT IN (" + IdList(hidden) + ")");
-            }
-            else
-            {
-                dh.TargetTableName = "blog_Category";
-                dh.DbParameterAdd("cat_hidden", "0", System.Data.OleDb.OleDbType.TinyInt);
-                dh.ExecuteUpdate();
-            }
-            dh.Reset();
-            string locked = Request.Form["locked"];
-            if (locked != null)
-            {
-                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_locked =1 WHERE cat_id IN (" + IdList(locked) + ")");
-                dh.ExecuteSqlSentence("UPDATE blog_Category SET cat_locked =0 WHERE cat_id NOT IN (" + IdList(locked) + ")");
-            }
-            else
-            {
-                dh.TargetTableName = "blog_Category";
-                dh.DbParameterAdd("cat_locked", "0", System.Data.OleDb.OleDbType.TinyInt);
-                dh.ExecuteUpdate();
             }
 
             dh.Close();

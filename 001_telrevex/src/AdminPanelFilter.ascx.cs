@@ -71,6 +71,25 @@ namespace telrevex
 
             DataHandle DH = new DataHandle(Application["Bk.DataHandle.OleDb"].ToString());
 
+            string tRegExp = ToIdList(Request.Form["regexp"]);
+            //regexp check on status
+            if (tRegExp != null)
+            {
+                // Checked ids are set to 1 and every other rule to 0 before the rows are saved, so a
+                // rule inserted below keeps the flag that "newRegexp" gave it.
+                DH.ExecuteSqlSentence("UPDATE blog_WordFilter SET wf_regExp =1 WHERE wf_id IN (" + tRegExp + ")");
+                DH.ExecuteSqlSentence("UPDATE blog_WordFilter SET wf_regExp =0 WHERE wf_id NOT IN (" + tRegExp + ")");
+            }
+            else
+            {
+                // With nothing checked, this update has no condition, so it is meant to clear the
+                // flag on every rule.
+                DH.TargetTableName = "blog_WordFilter";
+                DH.DbParameterAdd("wf_regExp", "0", OleDbType.TinyInt);
+                DH.ExecuteUpdate();
+            }
+            DH.Reset();
+
             for (int i = 0; i < arrayFilterId.Length; i++)
             {
                 DH.TargetTableName = "blog_WordFilter";
@@ -117,27 +136,6 @@ namespace telrevex
 
                 DH.Reset();
 
-            }
-
-            // The regexp flags are set here in a second pass over the whole table, after all row
-            // edits.
-            DH.Reset();
-            string tRegExp = ToIdList(Request.Form["regexp"]);
-            //regexp check on status
-            if (tRegExp != null)
-            {
-                // Checked ids are set to 1 and every other rule to 0, so a rule inserted above,
-                // whose id is not in the posted list, ends with 0 whatever "newRegexp" said.
-                DH.ExecuteSqlSentence("UPDATE blog_WordFilter SET wf_regExp =1 WHERE wf_id IN (" + tRegExp + ")");
-                DH.ExecuteSqlSentence("UPDATE blog_WordFilter SET wf_regExp =0 WHERE wf_id NOT IN (" + tRegExp + ")");
-            }
-            else
-            {
-                // With nothing checked, this update has no condition, so it is meant to clear the
-                // flag on every rule.
-                DH.TargetTableName = "blog_WordFilter";
-                DH.DbParameterAdd("wf_regExp", "0", OleDbType.TinyInt);
-                DH.ExecuteUpdate();
             }
 
             DH.Close();
