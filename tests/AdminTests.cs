@@ -28,7 +28,7 @@ public class AdminTests(Site site)
         owner.Submit("Admin.aspx?in=Basic", null, ("__EVENTTARGET", "Basic$lbtn_CacheClear"));
         Assert.EndsWith("Admin.aspx?in=Basic", owner.Url);
         foreach (string path in new[] { "Default.aspx", "Default.aspx?mode=List", "PermaLink.aspx?id=1", "Default.aspx?act=Comment", "Default.aspx?act=Gb",
-                     "Trackback.aspx?act=List", "Feed.ashx", "BlogEdit.aspx", "Admin.aspx?in=Settings", "article/1.aspx" })
+                     "Trackback.aspx?act=List", "Feed.ashx", "BlogEdit.aspx", "Admin.aspx?in=Settings", "article1.aspx" })
             Assert.Equal(System.Net.HttpStatusCode.OK, owner.Send(HttpMethod.Get, path).StatusCode);
         Assert.Contains("Version 2.0.930", owner.Get("Default.aspx"));
     }

@@ -48,8 +48,8 @@ public class ReaderTests(Site site)
     public void ShortAddress_ServesTheArticleThatTheAnnounceLinks()
     {
         var visitor = new Browser();
-        Assert.Contains("<a href=\"article/1.aspx\">first article</a>", visitor.Get("Default.aspx"));
-        Assert.Contains("<h2>Hello, world</h2>", visitor.Get("article/1.aspx"));
+        Assert.Contains("<a href=\"article1.aspx\">first article</a>", visitor.Get("Default.aspx"));
+        Assert.Contains("<h2>Hello, world</h2>", visitor.Get("article1.aspx"));
     }
 
     [Fact]

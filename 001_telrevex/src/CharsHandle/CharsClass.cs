@@ -55,11 +55,11 @@ namespace telrevex.CharsHandle
         }
 
         /// <summary>
-        /// 把 PermaLink.aspx?id=N 的链接改写为短地址 article/N.aspx
+        /// 把 PermaLink.aspx?id=N 的链接改写为短地址 articleN.aspx
         /// </summary>
         public string Url_Rewrite(string html)
         {
-            return Regex.Replace(html, @"PermaLink\.aspx\?id=(\d+)", "article/$1.aspx", RegexOptions.IgnoreCase);
+            return Regex.Replace(html, @"PermaLink\.aspx\?id=(\d+)", "article$1.aspx", RegexOptions.IgnoreCase);
         }
     }
 }
