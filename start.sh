@@ -23,7 +23,7 @@ db.execute('UPDATE blog_Settings SET baseURL = ?', (sys.argv[2],))
 db.commit()
 PY
 fi
-run=$(mktemp -d)
+run=$(mktemp -d); chmod 755 "$run"
 cat > "$run/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx.pid;

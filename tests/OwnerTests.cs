@@ -48,6 +48,10 @@ public class OwnerTests(Site site)
             ("UserLogin$txt_Password", "TELREVEX"), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "1"));
         Assert.Contains("<li>用户名或密码错误。</li>", wrong);
         Assert.Null(visitor.Cookie("blUser"));
+        string noPassword = visitor.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
+            ("UserLogin$txt_Password", ""), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "1"));
+        Assert.Contains("<li>密码不能为空。</li>", noPassword);
+        Assert.DoesNotContain("<li>电子邮件不正确。</li>", noPassword);
         string blank = visitor.Submit("Default.aspx", "PagePanelUser1$btn_Login", ("PagePanelUser1$txt_UserName", ""),
             ("PagePanelUser1$txt_Password", ""), ("PagePanelUser1$txt_CheckCode", "0000"));
         foreach (string text in new[] { "用户名不能为空。", "密码不能为空。", "验证码错误。" })
@@ -115,11 +119,13 @@ public class OwnerTests(Site site)
     {
         var owner = site.Owner();
         int target = site.PostArticle(owner, "Ping target");
-        site.PostArticle(owner, "Pinging article", "Pinging body", trackback: $"{Site.BaseUrl}Trackback.aspx?id={target}");
+        int older = site.PostArticle(owner, "Pinging article", "Older body", postTime: "2020-01-01 10:00:00");
+        int pinging = site.PostArticle(owner, "Pinging article", "Pinging body", trackback: $"{Site.BaseUrl}Trackback.aspx?id={target}");
+        Assert.NotEqual(older, pinging);
         for (int i = 0; i < 50 && !owner.Get("PermaLink.aspx?id=" + target).Contains("引用</a> (1)"); i++)
             Thread.Sleep(200);
         Assert.Contains("引用</a> (1)", owner.Get("PermaLink.aspx?id=" + target));
-        Assert.Contains("Pinging article", owner.Get("Trackback.aspx?act=List&q=Pinging+body"));
+        Assert.Contains($"PermaLink.aspx?id={pinging}\">Pinging article", owner.Get("Trackback.aspx?act=List&q=Pinging+body"));
     }
 
     [Fact]

@@ -30,6 +30,19 @@ public class ReaderTests(Site site)
     }
 
     [Fact]
+    public void ArticlePage_TakesACommentWhoseFormBodyPassesTenKilobytes()
+    {
+        int id = site.PostArticle(site.Owner(), "Much discussed article");
+        var visitor = new Browser();
+        for (int i = 0; i < 17; i++)
+            Site.PostComment(visitor, id, "Talker", "Remark " + i);
+        string page = visitor.Get("PermaLink.aspx?id=" + id);
+        Assert.True(Regex.Match(page, "name=\"__VIEWSTATE\" id=\"[^\"]*\" value=\"([^\"]*)\"").Groups[1].Length > 10240);
+        Site.PostComment(visitor, id, "Talker", "The last word");
+        Assert.Contains("The last word", visitor.Get("PermaLink.aspx?id=" + id));
+    }
+
+    [Fact]
     public void ArticlePage_ListsTheErrorsOfAnIncompleteCommentAndSendsUnknownIdsHome()
     {
         var visitor = new Browser();
@@ -52,6 +65,10 @@ public class ReaderTests(Site site)
         Assert.Contains("<h2>Hello, world</h2>", visitor.Get("article1.aspx"));
     }
 
+    /// <summary>The main column of the page that the "2" link of a list leads to.</summary>
+    private static string PageTwo(Browser visitor, string list) =>
+        Browser.Content(visitor.Get("Default.aspx" + Regex.Match(visitor.Get(list), "href=\"(\\?page=2[^\"]*)\"").Groups[1].Value));
+
     [Fact]
     public void CommentsAndGuestbook_ListSearchAndTakeMessages()
     {
@@ -61,14 +78,21 @@ public class ReaderTests(Site site)
             ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "Hello guestbook walrus"), ("GBook$txt_CheckCode", code));
         Assert.Contains("Hello guestbook walrus", book);
         Assert.Contains("style=\"display:none\"", book);
-        Assert.Contains("walrus", visitor.Get("Default.aspx?act=Gb&q=walrus"));
+        for (int i = 0; i < 20; i++)
+            visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Guest"),
+                ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "More walrus " + i), ("GBook$txt_CheckCode", code));
+        Assert.Contains("id=\"gbookform\"", PageTwo(visitor, "Default.aspx?act=Gb"));
+        Assert.Contains("walrus", PageTwo(visitor, "Default.aspx?act=Gb&q=walrus"));
         Assert.DoesNotContain("walrus", visitor.Get("Default.aspx?act=Gb&q=nothing-like-it"));
         Assert.Contains("<li>验证码错误。</li>", visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Guest"),
             ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "x"), ("GBook$txt_CheckCode", "wrong")));
 
         int id = site.PostArticle(site.Owner(), "Article for the comment list");
-        Site.PostComment(visitor, id, "Lister", "A comment about penguins");
+        for (int i = 0; i < 21; i++)
+            Site.PostComment(visitor, id, "Lister", "A comment about penguins");
         string comments = visitor.Get("Default.aspx?act=Comment");
+        Assert.Contains("#comment", PageTwo(visitor, "Default.aspx?act=Comment"));
+        Assert.Contains("penguins", PageTwo(visitor, "Default.aspx?act=Comment&q=penguins"));
         Assert.Contains("A comment about penguins", comments);
         Assert.Contains("<span class=\"pagelink-current\">1</span>", comments);
         Assert.Contains("penguins", visitor.Get("Default.aspx?act=Comment&q=penguins"));
@@ -93,20 +117,22 @@ public class ReaderTests(Site site)
     public void Feeds_ListArticlesByCategoryFeaturedAndCommentsOfOneArticle()
     {
         var owner = site.Owner();
-        int id = site.PostArticle(owner, "Featured feed item", selected: true);
+        int id = site.PostArticle(owner, "Featured feed item & more", selected: true);
         var visitor = new Browser();
         Site.PostComment(visitor, id, "Feeder", "Comment in the feed");
 
         string feed = visitor.Get("Feed.ashx");
         Assert.StartsWith("<?xml", feed);
-        Assert.Contains("<title><![CDATA[Featured feed item]]></title>", feed);
-        Assert.Contains("<title><![CDATA[Featured feed item]]></title>", visitor.Get("Feed.ashx?selected=true"));
+        Assert.Contains("<title><![CDATA[Featured feed item & more]]></title>", feed);
+        Assert.Contains("<title><![CDATA[Featured feed item & more]]></title>", visitor.Get("Feed.ashx?selected=true"));
         Assert.DoesNotContain("Hello, world", visitor.Get("Feed.ashx?selected=true"));
         Assert.Contains("<category><![CDATA[General]]></category>", visitor.Get("Feed.ashx?cat=1"));
         string commentRss = Regex.Match(feed, $"<wfw:commentRss><!\\[CDATA\\[{Regex.Escape(Site.BaseUrl)}([^\\]]+)\\]\\]>").Groups[1].Value;
         Assert.Equal($"Feed.ashx?q=comment&id={id}", Regex.Match(feed, $"Feed.ashx\\?q=comment&id={id}").Value);
         string comments = visitor.Get($"Feed.ashx?q=comment&id={id}");
-        Assert.Contains("<title>Comment on: Featured feed item</title>", comments);
+        Assert.Contains("<title><![CDATA[Comment on: Featured feed item & more]]></title>", comments);
+        foreach (string xml in new[] { comments, visitor.Get("Feed.ashx?q=comment") })
+            System.Xml.Linq.XDocument.Parse(xml);
         Assert.Contains("Comment in the feed", comments);
         Assert.DoesNotContain("Comment on: Hello, world", comments);
         Assert.NotEmpty(commentRss);

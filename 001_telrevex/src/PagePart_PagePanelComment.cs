@@ -63,9 +63,9 @@ namespace telrevex
             this.rptComment.DataBind();
             string str2;
             if (text == "")
-                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "");
+                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment");
             else
-                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&q=" + text);
+                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment&q=" + text);
             this.ltl_Page_Head_Navigate.Text = str2;
             this.ltl_Page_Foot_Navigate.Text = str2;
         }

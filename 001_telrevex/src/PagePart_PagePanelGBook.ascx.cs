@@ -92,11 +92,11 @@ namespace telrevex
 					//导航条
 					if (Request_q == "")
 					{
-						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "");
+						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "&act=Gb");
 					}
 					else
 					{
-						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "&q=" + Request_q);
+						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "&act=Gb&q=" + Request_q);
 					}				
 					ltl_Page_Head_Navigate.Text = Page_Navigate;
 					ltl_Page_Foot_Navigate.Text = Page_Navigate;

@@ -45,7 +45,7 @@ namespace telrevex
 
 
 			if (UserName.Trim() == "") { ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid); }
-			if (Password.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_email_invalid); }
+			if (Password.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid); }
 			if (Request.Cookies["CheckCode_login"] == null || CheckCode != Request.Cookies["CheckCode_login"].Value) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
 
 			if (ErrMessage != "")

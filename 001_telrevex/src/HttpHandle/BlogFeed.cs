@@ -95,7 +95,7 @@ namespace telrevex.HttpHandle
                 while (odrLatestArticles.Read())
                 {
                     strRss.Append("<item>\r\n");
-                    strRss.AppendFormat("      <title>Comment on: {0}</title> \r\n", odrLatestArticles["log_title"].ToString());
+                    strRss.AppendFormat("      <title><![CDATA[Comment on: {0}]]></title> \r\n", odrLatestArticles["log_title"].ToString());
                     strRss.AppendFormat("      <link>{0}PermaLink.aspx?id={1}#comment{2}</link> \r\n", cache["baseURL"].ToString(), odrLatestArticles["log_id"].ToString(), odrLatestArticles["comm_id"].ToString());
                     strRss.AppendFormat("      <author><![CDATA[{0} <{1}>]]></author> \r\n", odrLatestArticles["comm_author"].ToString(), odrLatestArticles["comm_Email"].ToString());
                     strRss.AppendFormat("      <pubDate>{0}</pubDate> \r\n", ((DateTime)odrLatestArticles["comm_postTime"]).ToString("r"));
