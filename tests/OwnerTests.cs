@@ -153,8 +153,7 @@ public class OwnerTests(Site site)
     {
         var visitor = new Browser();
         string code = visitor.CheckCode("msg");
-        string book = visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Asker"),
-            ("GBook$txt_gb_Email", "a@example.org"), ("GBook$message", "Question about badgers"), ("GBook$txt_CheckCode", code));
+        string book = Site.SignGuestbook(visitor, "Asker", "Question about badgers", code);
         var owner = site.Owner();
         string gb = Regex.Match(owner.Get("Default.aspx?act=Gb&q=badgers"), "act=GbEdit&id=(\\d+)").Groups[1].Value;
 
@@ -202,8 +201,7 @@ public class OwnerTests(Site site)
         Assert.DoesNotContain("doomed ping", owner.Get("Trackback.aspx?act=List"));
 
         string code2 = owner.CheckCode("msg");
-        owner.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "M"), ("GBook$txt_gb_Email", "m@example.org"),
-            ("GBook$message", "Doomed message"), ("GBook$txt_CheckCode", code2));
+        Site.SignGuestbook(owner, "M", "Doomed message", code2);
         string gb = Regex.Match(owner.Get("Default.aspx?act=Gb&q=Doomed+message"), "act=MsgDelete&id=(\\d+)").Groups[1].Value;
         Assert.DoesNotContain("Doomed message", owner.Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
         Assert.Contains("您没有权限，请先登录。", new Browser().Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));

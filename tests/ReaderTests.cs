@@ -74,18 +74,15 @@ public class ReaderTests(Site site)
     {
         var visitor = new Browser();
         string code = visitor.CheckCode("msg");
-        string book = visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Guest"),
-            ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "Hello guestbook walrus"), ("GBook$txt_CheckCode", code));
+        string book = Site.SignGuestbook(visitor, "Guest", "Hello guestbook walrus", code);
         Assert.Contains("Hello guestbook walrus", book);
         Assert.Contains("style=\"display:none\"", book);
         for (int i = 0; i < 20; i++)
-            visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Guest"),
-                ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "More walrus " + i), ("GBook$txt_CheckCode", code));
+            Site.SignGuestbook(visitor, "Guest", "More walrus " + i, code);
         Assert.Contains("id=\"gbookform\"", PageTwo(visitor, "Default.aspx?act=Gb"));
         Assert.Contains("walrus", PageTwo(visitor, "Default.aspx?act=Gb&q=walrus"));
         Assert.DoesNotContain("walrus", visitor.Get("Default.aspx?act=Gb&q=nothing-like-it"));
-        Assert.Contains("<li>验证码错误。</li>", visitor.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", "Guest"),
-            ("GBook$txt_gb_Email", "g@example.org"), ("GBook$message", "x"), ("GBook$txt_CheckCode", "wrong")));
+        Assert.Contains("<li>验证码错误。</li>", Site.SignGuestbook(visitor, "Guest", "x", "wrong"));
 
         int id = site.PostArticle(site.Owner(), "Article for the comment list");
         for (int i = 0; i < 21; i++)

@@ -71,6 +71,11 @@ public sealed class Site : IDisposable
     public static void PostComment(Browser browser, int article, string author, string text) =>
         browser.Submit("PermaLink.aspx?id=" + article, "btn_Save", ("txt_comm_username", author), ("txt_comm_Email", "someone@example.org"),
             ("message", text), ("txt_CheckCode", browser.CheckCode("comm")));
+
+    /// <summary>Signs the guestbook with the given check code and returns the page that follows.</summary>
+    public static string SignGuestbook(Browser browser, string author, string text, string code) =>
+        browser.Submit("Default.aspx?act=Gb", "GBook$btn_Save", ("GBook$txt_gb_username", author), ("GBook$txt_gb_Email", author + "@example.org"),
+            ("GBook$message", text), ("GBook$txt_CheckCode", code));
 }
 
 [CollectionDefinition("site")]
