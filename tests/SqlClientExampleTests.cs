@@ -24,7 +24,7 @@ public class SqlClientExampleTests
             "datatable price=30: 3,Ulysses,30;",
             "reader top 2 by price: Ulysses;Dune;",
             "count: 4",
-            "field price of Emma: 12",
+            "field title of the dearest: Ulysses",
             "update: 1",
             "delete: 1",
             "has Walden: False",

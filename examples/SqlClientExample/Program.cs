@@ -61,9 +61,10 @@ namespace SqlClientExample
 
             dh.Reset();
             dh.TargetTableName = "Books";
-            dh.DbSelectRecordFields = "price";
-            dh.DbConditionAdd("title", "Emma", SqlDbType.NVarChar);
-            Console.WriteLine("field price of Emma: " + dh.ExecuteField());
+            dh.DbSelectRecordCount = 1;
+            dh.DbSelectRecordFields = "title";
+            dh.DbSelectArrayFields = "price DESC";
+            Console.WriteLine("field title of the dearest: " + dh.ExecuteField());
 
             dh.Reset();
             dh.TargetTableName = "Books";

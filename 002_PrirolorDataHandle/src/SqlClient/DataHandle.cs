@@ -543,9 +543,10 @@ namespace Prirolor.DataHandle.SqlClient
                     throw new Exception("TargetTable目标操作数据表没有指定!");
                 if (DbRecordFields.IndexOf(",") > 0)
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
-                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3}",
+                SqlSentence = string.Format("SELECT {0} {1} FROM {2} {3} {4}",
                     DbRecordCount > 0 ? "TOP " + DbRecordCount.ToString() : "",
-                    DbRecordFields, TargetTable, SqlCondition);
+                    DbRecordFields, TargetTable, SqlCondition,
+                    DbArrayFields == "" ? "" : " ORDER BY " + DbArrayFields);
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
                 dr = cmd.ExecuteReader();
