@@ -67,10 +67,14 @@ public class AdminTests(Site site)
         Assert.Contains("<b>2026</b>", list);
         string delete = Regex.Match(list, "href=\"(\\?in=Attachment&act=Delete&file=[^\"]+)\"").Groups[1].Value;
         Assert.Contains("photo.txt", delete);
+        string token = Regex.Match(delete, "&token=\\w+").Value;
 
-        Assert.Contains("附件不存在!", owner.Get("Admin.aspx?in=Attachment&act=Delete&file=../Web.config"));
+        Assert.Contains("附件不存在!", owner.Get("Admin.aspx?in=Attachment&act=Delete&file=../Web.config" + token));
         Assert.True(File.Exists(Path.Combine(site.Root, "Web.config")));
-        Assert.Contains("附件删除成功!", owner.Get("Admin.aspx" + delete));
+        owner.Get("Admin.aspx" + delete.Replace(token, ""));
+        Assert.True(File.Exists(file));
+        string deleted = owner.Send(HttpMethod.Get, "Admin.aspx" + delete, referer: "").Content.ReadAsStringAsync().Result;
+        Assert.Contains("附件删除成功!');window.location='?in=Attachment'", deleted);
         Assert.False(File.Exists(file));
     }
 
@@ -121,18 +125,25 @@ public class AdminTests(Site site)
         Assert.Matches("\\(\\d+ Kb\\)", panel);
 
         Assert.Contains("DataBase BackUp succeed!", owner.Submit("Admin.aspx?in=Database", null, ("__EVENTTARGET", "Database$lbtn_Back")));
-        string backup = Regex.Match(owner.Get("Admin.aspx?in=Database"), "act=Restore&file=([^\"]+\\.bak)\"").Groups[1].Value;
+        Match link = Regex.Match(owner.Get("Admin.aspx?in=Database"), "act=Restore&file=([^\"]+\\.bak)(&token=\\w+)\"");
+        string backup = link.Groups[1].Value, token = link.Groups[2].Value;
         Assert.True(File.Exists(Path.Combine(site.Root, "dbback", backup)));
 
         site.PostArticle(owner, "Written after the backup");
-        Assert.Contains("数据库备份文件恢复成功!", owner.Get("Admin.aspx?in=Database&act=Restore&file=" + backup));
+        owner.Get("Admin.aspx?in=Database&act=Restore&file=" + backup);
+        Assert.Contains("Written after the backup", Browser.Content(owner.Get("Default.aspx?q=after+the+backup")));
+        Assert.Contains("数据库备份文件恢复成功!", owner.Get("Admin.aspx?in=Database&act=Restore&file=" + backup + token));
         Assert.DoesNotContain("Written after the backup", Browser.Content(owner.Get("Default.aspx?q=after+the+backup")));
 
-        Assert.Contains("数据库备份文件不存在!", owner.Get("Admin.aspx?in=Database&act=Delete&file=../App_Data/telrevex.db"));
-        Assert.Contains("数据库备份文件不存在!", owner.Get("Admin.aspx?in=Database&act=Restore&file=../Web.config"));
+        Assert.Contains("数据库备份文件不存在!", owner.Get("Admin.aspx?in=Database&act=Delete&file=../App_Data/telrevex.db" + token));
+        Assert.Contains("数据库备份文件不存在!", owner.Get("Admin.aspx?in=Database&act=Restore&file=../Web.config" + token));
         Assert.True(File.Exists(Path.Combine(site.Root, "App_Data", "telrevex.db")));
-        Assert.Contains("数据库备份文件删除成功!", owner.Get("Admin.aspx?in=Database&act=Delete&file=" + backup));
+        Assert.Contains("数据库备份文件删除成功!", owner.Get("Admin.aspx?in=Database&act=Delete&file=" + backup + token));
         Assert.False(File.Exists(Path.Combine(site.Root, "dbback", backup)));
+
+        string compact = owner.Submit("Admin.aspx?in=Database", null, ("__EVENTTARGET", "Database$lbtn_Compact"));
+        Assert.Contains("数据库压缩中出现错误！", compact);
+        Assert.DoesNotContain("DataBase compact succeed!", compact);
     }
 
     [Fact]

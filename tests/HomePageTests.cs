@@ -63,6 +63,16 @@ public class HomePageTests(Site site)
         Assert.Contains("Old featured zebra", featured);
         Assert.DoesNotContain("Plain article", featured);
         Assert.Contains("<a href=\"Default.aspx?date=2020-03-04\">4</a>", visitor.Get("Default.aspx?calendar=2020-03"));
+
+        owner.Submit("BlogEdit.aspx", "BEdit$btn_Submit", ("BEdit$ddl_log_catid", cat), ("BEdit$ddl_log_mode", "0"),
+            ("BEdit$txt_log_title", "Draft zebra"), ("BEdit$fckMessage", "Not yet published"));
+        foreach (string both in new[] { $"Default.aspx?cat={cat}&q=zebra", $"Default.aspx?mode=List&cat={cat}&q=zebra" })
+        {
+            string page = Browser.Content(new Browser().Get(both));
+            Assert.Contains("Old featured zebra", page);
+            Assert.DoesNotContain("Draft zebra", page);
+            Assert.DoesNotContain("Plain article", page);
+        }
     }
 
     [Fact]
@@ -107,6 +117,7 @@ public class HomePageTests(Site site)
             Assert.Contains("?page=3\"> 3 </a>", middle);
             Assert.DoesNotContain("?page=2\"> 2 </a>", middle);
             Assert.Contains("?page=16\"> 16 </a>", middle);
+            Assert.Contains("?page=2&q=Paging+article\"", Browser.Content(visitor.Get("Default.aspx?q=Paging+article")));
         }
         finally
         {

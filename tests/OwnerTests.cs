@@ -15,6 +15,9 @@ public class OwnerTests(Site site)
         return Regex.Match(owner.Get("Default.aspx"), $"cat=(\\d+)\">{name}<").Groups[1].Value;
     }
 
+    /// <summary>The address of the first delete link on the page whose action and ids begin as given.</summary>
+    private static string DeleteLink(string page, string act) => Regex.Match(page, "Item_Delete\\.ashx\\?act=" + act + "[^\"]*").Value;
+
     [Fact]
     public void Login_WithTheRightCheckCodeGivesTheCookieAndTheEditLinks()
     {
@@ -23,8 +26,8 @@ public class OwnerTests(Site site)
         string message = owner.Submit("Default.aspx", "PagePanelUser1$btn_Login", ("PagePanelUser1$txt_UserName", "admin"),
             ("PagePanelUser1$txt_Password", "telrevex"), ("PagePanelUser1$txt_CheckCode", code));
         Assert.Contains("您已经登录。", message);
-        Assert.Equal("admin", owner.Cookie("blUser"));
         string home = owner.Get("Default.aspx");
+        Assert.Contains("<b>admin</b>", home);
         Assert.Contains("BlogEdit.aspx?act=Edit&id=", home);
         Assert.Contains("Item_Delete.ashx?act=Delete&id=", home);
         Assert.Contains("Item_Delete.ashx?act=Delete&id=1", owner.Get("PermaLink.aspx?id=1"));
@@ -35,8 +38,13 @@ public class OwnerTests(Site site)
         var response = remembered.Send(HttpMethod.Get, "BlogEdit.aspx?act=UserLogin");
         remembered.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
             ("UserLogin$txt_Password", "telrevex"), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "30"));
-        Assert.Equal("admin", remembered.Cookie("blUser"));
+        Assert.Contains("<b>admin</b>", remembered.Get("Default.aspx"));
         Assert.NotNull(response);
+
+        var forger = new Browser();
+        forger.SetCookie("blUser", "admin");
+        Assert.Contains("您没有权限，请先登录。", forger.Get("Admin.aspx"));
+        Assert.DoesNotContain("<b>admin</b>", forger.Get("Default.aspx"));
     }
 
     [Fact]
@@ -57,6 +65,11 @@ public class OwnerTests(Site site)
         foreach (string text in new[] { "用户名不能为空。", "密码不能为空。", "验证码错误。" })
             Assert.Contains("<li>" + text + "</li>", blank);
         Assert.Null(visitor.Cookie("blUser"));
+
+        var bot = new Browser();
+        bot.SetCookie("CheckCode_login", "1234");
+        Assert.Contains("<li>验证码错误。</li>", bot.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
+            ("UserLogin$txt_Password", "telrevex"), ("UserLogin$txt_CheckCode", "1234"), ("UserLogin$rbtnl_CookiesDay", "1")));
     }
 
     [Fact]
@@ -66,6 +79,10 @@ public class OwnerTests(Site site)
         Assert.Contains("您已经退出登录。", owner.Get("Default.aspx?act=LoginOut"));
         Assert.Null(owner.Cookie("blUser"));
         Assert.Contains("您没有权限，请先登录。", owner.Get("BlogEdit.aspx"));
+
+        var bookmarked = site.Owner();
+        bookmarked.Send(HttpMethod.Get, "Default.aspx?act=LoginOut", referer: "");
+        Assert.Contains("您已经退出登录。", bookmarked.Get("BlogEdit.aspx?act=MsgBox"));
     }
 
     [Fact]
@@ -83,7 +100,7 @@ public class OwnerTests(Site site)
         code = again.CheckCode("login");
         again.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
             ("UserLogin$txt_Password", "secret2"), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "1"));
-        Assert.Equal("admin", again.Cookie("blUser"));
+        Assert.Contains("<b>admin</b>", again.Get("Default.aspx"));
 
         code = again.CheckCode("ue");
         Assert.Contains("用户名或密码错误。", again.Submit("Default.aspx?act=UserEdit", "UserEdit$btn_Save_Change", Fields("wrong", "", "", code)));
@@ -181,20 +198,17 @@ public class OwnerTests(Site site)
             owner.Send(HttpMethod.Post, "Trackback.aspx?id=" + id, new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = "http://example.org/" + i, ["excerpt"] = "doomed ping " + i }));
 
         string article = owner.Get("PermaLink.aspx?id=" + id);
-        string cid = Regex.Match(article, $"act=CommDelete&id={id}&cid=(\\d+)").Groups[1].Value;
-        string after = owner.Get($"Item_Delete.ashx?act=CommDelete&id={id}&cid={cid}");
+        string after = owner.Get(DeleteLink(article, $"CommDelete&id={id}&"));
         Assert.EndsWith("PermaLink.aspx?id=" + id, owner.Url);
         Assert.Contains("评论 (1)", after);
         Assert.Single(Regex.Matches(Browser.Content(after), "Doomed comment"));
 
         string list = owner.Get("Trackback.aspx?act=List&q=doomed");
-        string tid = Regex.Match(list, $"act=TbDelete&id={id}&tid=(\\d+)").Groups[1].Value;
-        Assert.Single(Regex.Matches(owner.Get($"Item_Delete.ashx?act=TbDelete&id={id}&tid={tid}"), "doomed ping"));
+        Assert.Single(Regex.Matches(owner.Get(DeleteLink(list, $"TbDelete&id={id}&")), "doomed ping"));
         Assert.Contains("引用</a> (1)", owner.Get("PermaLink.aspx?id=" + id));
 
         Assert.Equal(1, CategoryCount(owner.Get("Default.aspx"), cat));
-        owner.Get("Default.aspx");
-        string home = owner.Get($"Item_Delete.ashx?act=Delete&id={id}");
+        string home = owner.Get(DeleteLink(owner.Get("Default.aspx"), $"Delete&id={id}&"));
         Assert.Equal(0, CategoryCount(home, cat));
         Assert.DoesNotContain("Doomed article", home);
         Assert.DoesNotContain("Doomed comment", owner.Get("Default.aspx?act=Comment"));
@@ -202,8 +216,10 @@ public class OwnerTests(Site site)
 
         string code2 = owner.CheckCode("msg");
         Site.SignGuestbook(owner, "M", "Doomed message", code2);
-        string gb = Regex.Match(owner.Get("Default.aspx?act=Gb&q=Doomed+message"), "act=MsgDelete&id=(\\d+)").Groups[1].Value;
-        Assert.DoesNotContain("Doomed message", owner.Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
+        string book = owner.Get("Default.aspx?act=Gb&q=Doomed+message");
+        string gb = Regex.Match(book, "act=MsgDelete&id=(\\d+)").Groups[1].Value;
+        Assert.Contains("Doomed message", owner.Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
+        Assert.DoesNotContain("Doomed message", owner.Get(DeleteLink(book, "MsgDelete&")));
         Assert.Contains("您没有权限，请先登录。", new Browser().Get("Item_Delete.ashx?act=MsgDelete&id=" + gb));
     }
 }

@@ -136,14 +136,15 @@ public class ReaderTests(Site site)
     }
 
     [Fact]
-    public void CheckCodeImage_IsAJpegWhoseCodeTheCookieHolds()
+    public void CheckCodeImage_IsAJpegWhoseCodeStaysOnTheServer()
     {
         var visitor = new Browser();
         var response = visitor.Send(HttpMethod.Get, "ImageCode.ashx?it=login");
         byte[] image = response.Content.ReadAsByteArrayAsync().Result;
         Assert.Equal("image/Jpeg", response.Content.Headers.ContentType.MediaType);
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
-        Assert.Matches("^\\d{4}$", visitor.Cookie("CheckCode_login"));
+        Assert.Null(visitor.Cookie("CheckCode_login"));
+        Assert.Matches("^\\d{4}$", visitor.CheckCode("login"));
         foreach (string it in new[] { "comm", "msg", "login", "ue" })
             Assert.NotNull(visitor.CheckCode(it));
     }
@@ -158,6 +159,8 @@ public class ReaderTests(Site site)
         string answer = visitor.Send(HttpMethod.Post, "Trackback.aspx?id=" + id, ping).Content.ReadAsStringAsync().Result;
         Assert.Contains("<error>0</error>", answer);
         Assert.Contains("引用</a> (1)", visitor.Get("PermaLink.aspx?id=" + id));
+        string listAnswer = visitor.Send(HttpMethod.Post, "TrackbackList.aspx?id=" + id, ping).Content.ReadAsStringAsync().Result;
+        Assert.Equal("0", System.Xml.Linq.XDocument.Parse(listAnswer).Root.Element("error").Value);
         string list = visitor.Get("Trackback.aspx?act=List");
         Assert.Contains("An excerpt about otters", list);
         Assert.Contains("Tracked article", list);
@@ -205,7 +208,9 @@ public class ReaderTests(Site site)
         Assert.DoesNotContain("<li>", Browser.Content(visitor.Get("BlogEdit.aspx?act=ErrMsg")));
 
         var owner = site.Owner();
-        owner.Get("Default.aspx?act=LoginOut");
+        owner.Send(HttpMethod.Get, "Default.aspx?act=LoginOut");
+        Assert.DoesNotContain("您已经退出登录。", new Browser().Get("BlogEdit.aspx?act=MsgBox"));
+        Assert.Contains("您已经退出登录。", owner.Get("BlogEdit.aspx?act=MsgBox"));
         Assert.DoesNotContain("您已经退出登录。", owner.Get("BlogEdit.aspx?act=MsgBox"));
     }
 }

@@ -34,6 +34,8 @@ public sealed class Site : IDisposable
                 throw new TimeoutException("The site did not serve " + BaseUrl + "Default.aspx");
             }
         }
+        // The tests' own page in the served copy: it shows the check code that the session holds, which a person reads off the image.
+        File.WriteAllText(Path.Combine(Root, "CheckCodeOf.aspx"), "<%@ Page Language=\"C#\" %><%= Session[\"CheckCode_\" + Request[\"it\"]] %>");
     }
 
     public void Dispose()
@@ -48,9 +50,8 @@ public sealed class Site : IDisposable
     {
         var browser = new Browser();
         string code = browser.CheckCode("login");
-        browser.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
-            ("UserLogin$txt_Password", "telrevex"), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "1"));
-        Assert.Equal("admin", browser.Cookie("blUser"));
+        Assert.Contains("您已经登录。", browser.Submit("BlogEdit.aspx?act=UserLogin", "UserLogin$btn_Login", ("UserLogin$txt_UserName", "admin"),
+            ("UserLogin$txt_Password", "telrevex"), ("UserLogin$txt_CheckCode", code), ("UserLogin$rbtnl_CookiesDay", "1")));
         return browser;
     }
 
@@ -81,7 +82,7 @@ public sealed class Site : IDisposable
 [CollectionDefinition("site")]
 public class SiteCollection : ICollectionFixture<Site> { }
 
-/// <summary>A visitor with cookies, who follows redirects and sends the page it came from as Referer.</summary>
+/// <summary>A visitor with cookies, who follows redirects and sends the page it came from as Referer ("" sends none).</summary>
 public sealed class Browser
 {
     private readonly CookieContainer cookies = new();
@@ -96,7 +97,8 @@ public sealed class Browser
     public HttpResponseMessage Send(HttpMethod method, string path, HttpContent content = null, string referer = null)
     {
         var request = new HttpRequestMessage(method, path) { Content = content };
-        request.Headers.Referrer = new Uri(referer ?? Url ?? Site.BaseUrl);
+        if (referer != "")
+            request.Headers.Referrer = new Uri(referer ?? Url ?? Site.BaseUrl);
         return client.SendAsync(request).Result;
     }
 
@@ -127,11 +129,11 @@ public sealed class Browser
         return response.Content.ReadAsStringAsync().Result;
     }
 
-    /// <summary>Asks for the check-code image of a form and returns the code that its cookie holds.</summary>
+    /// <summary>Asks for the check-code image of a form and returns its code, read through the tests' own page.</summary>
     public string CheckCode(string it)
     {
         Send(HttpMethod.Get, "ImageCode.ashx?it=" + it);
-        return Cookie("CheckCode_" + it);
+        return Send(HttpMethod.Get, "CheckCodeOf.aspx?it=" + it).Content.ReadAsStringAsync().Result;
     }
 
     /// <summary>The main column of a page, without the sidebar.</summary>
@@ -143,4 +145,6 @@ public sealed class Browser
     }
 
     public string Cookie(string name) => cookies.GetCookies(new Uri(Site.BaseUrl))[name]?.Value;
+
+    public void SetCookie(string name, string value) => cookies.Add(new Uri(Site.BaseUrl), new Cookie(name, value));
 }

@@ -63,7 +63,7 @@ namespace telrevex
                 //清空页面缓存
                 new BlogDefaultLayout().PageCacheClear("Page");
                 //跳转到发来请求的页面
-                Response.Redirect(Request.UrlReferrer.ToString());
+                Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
             }
             catch (Exception errmsg)
             {

@@ -41,7 +41,7 @@ namespace telrevex
                 {
                     sb.AppendFormat("<a href=\"uploads/{0}/{1}\" target=\"_blank\"><img src=\"skins/{2}/images/icon_file.gif\" /> <b>{3}</b></a> |",di.Name, fi.Name, Cache["blogSkin"].ToString(), fi.Name);
                     sb.AppendFormat("{0} Kb |", fi.Length / 1024);
-                    sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}\\{1}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(di.Name), Server.UrlEncode(fi.Name));
+                    sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}\\{1}&token={2}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(di.Name), Server.UrlEncode(fi.Name), UserModule.DeleteToken);
                 }
                 }
                 ltl_Attachment.Text = sb.ToString();
@@ -61,17 +61,17 @@ namespace telrevex
                 string Act = Request.QueryString["act"];
                 string FileName = Request.QueryString["file"];
                 string FullPathDBBefoureBackName = Server.MapPath("uploads/");
-                if (Act == "Delete")
+                if (Act == "Delete" && Request.QueryString["token"] == UserModule.DeleteToken)
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Delete(FullPathFile);
-                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                 }
             }

@@ -33,7 +33,7 @@ namespace telrevex
         protected void lbtn_CacheClear_Click(object sender, System.EventArgs e)
         {
             new BlogDefaultLayout().PageCacheClear("All");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
     }
 }

@@ -52,7 +52,7 @@ namespace telrevex
                     break;
             }
             new BlogDefaultLayout().PageCacheClear("Page");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
         /// <summary>
         /// 保存分类修改

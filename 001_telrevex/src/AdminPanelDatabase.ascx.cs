@@ -45,9 +45,10 @@ namespace telrevex
         protected void lbtn_Compact_Click(object sender, System.EventArgs e)
         {
             string FullPathDBName = Server.MapPath(System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
-            CompactAccessDB(Application["ConnectionString_Access"].ToString(), FullPathDBName);
-            Cache["MsgBoxUrl"] = Request.UrlReferrer;
-            Cache["MsgBoxMessage"] = "DataBase compact succeed!";
+            if (!CompactAccessDB(Application["ConnectionString_Access"].ToString(), FullPathDBName))
+                return;
+            Session["MsgBoxUrl"] = Request.UrlReferrer;
+            Session["MsgBoxMessage"] = "DataBase compact succeed!";
             Response.Redirect("BlogEdit.aspx?act=MsgBox");
 
         }
@@ -67,8 +68,8 @@ namespace telrevex
                 }
                 System.IO.FileInfo DBFile = new System.IO.FileInfo(FullPathDBName);
                 DBFile.CopyTo(FullPathDBBefoureBackName + DBFile.Name.Replace(DBFile.Extension, "") + File_Date_Name() + DBFile.Extension + ".bak");
-                Cache["MsgBoxUrl"] = Request.UrlReferrer;
-                Cache["MsgBoxMessage"] = "DataBase BackUp succeed!";
+                Session["MsgBoxUrl"] = Request.UrlReferrer;
+                Session["MsgBoxMessage"] = "DataBase BackUp succeed!";
                 Response.Redirect("BlogEdit.aspx?act=MsgBox");
             }
             catch (System.Exception)
@@ -77,9 +78,9 @@ namespace telrevex
             }
         }
         /// <summary>
-        /// 压缩数据库的方法
+        /// 压缩数据库的方法，出错时写出错误并返回 false
         /// </summary>
-        private void CompactAccessDB(string connectionString, string mdwfilename)
+        private bool CompactAccessDB(string connectionString, string mdwfilename)
         {
             try
             {
@@ -94,10 +95,12 @@ namespace telrevex
                 System.IO.File.Move(HttpContext.Current.Request.PhysicalApplicationPath + "tempdb.mdb", mdwfilename);
                 Marshal.ReleaseComObject(objJRO);
                 objJRO = null;
+                return true;
             }
             catch (System.Exception)
             {
                 Response.Write("数据库压缩中出现错误！");
+                return false;
             }
         }
         /// <summary>
@@ -122,8 +125,8 @@ namespace telrevex
                 {
                     sb.AppendFormat("<a href=\"dbback/{0}\"><img src=\"skins/{1}/images/icon_file.gif\" /> <b>{2}</b></a> |", fi.Name, Cache["blogSkin"].ToString(), fi.Name);
                     sb.AppendFormat("{0} Kb |", fi.Length / 1024);
-                    sb.AppendFormat("<a href=\"?in=Database&act=Restore&file={0}\" onclick=\"return confirm('" + lan.T_confirm_restore + "')\">" + lan.T_restore + "</a> |", fi.Name);
-                    sb.AppendFormat("<a href=\"?in=Database&act=Delete&file={0}\" onclick=\"return confirm('" + lan.T_confirm_delete_file + "')\">" + lan.T_delete + "</a><br />", fi.Name);
+                    sb.AppendFormat("<a href=\"?in=Database&act=Restore&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_restore + "')\">" + lan.T_restore + "</a> |", fi.Name, UserModule.DeleteToken);
+                    sb.AppendFormat("<a href=\"?in=Database&act=Delete&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_delete_file + "')\">" + lan.T_delete + "</a><br />", fi.Name, UserModule.DeleteToken);
                 }
                 ltl_DbBack.Text = sb.ToString();
             }
@@ -143,30 +146,30 @@ namespace telrevex
                 string FileName = Request.QueryString["file"];
                 string FullPathDBName = Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
                 string FullPathDBBefoureBackName = Server.MapPath("dbback/");
-                if (Act == "Restore")
+                if (Act == "Restore" && Request.QueryString["token"] == UserModule.DeleteToken)
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Copy(FullPathFile, FullPathDBName, true);
-                        Response.Write("<script language='javascript'>alert('数据库备份文件恢复成功!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件恢复成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                 }
-                if (Act == "Delete")
+                if (Act == "Delete" && Request.QueryString["token"] == UserModule.DeleteToken)
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Delete(FullPathFile);
-                        Response.Write("<script language='javascript'>alert('数据库备份文件删除成功!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + Request.UrlReferrer.ToString() + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace telrevex
             //更新缓存
             BlogDefaultLayout Layout=new BlogDefaultLayout();
             Layout.PageCacheClear("Page");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
 
 

@@ -44,7 +44,7 @@ namespace telrevex
                     break;
             }
             new BlogDefaultLayout().PageCacheClear("Page");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
 
         // 修改友情链接

@@ -160,7 +160,7 @@ namespace telrevex
             dh.ExecuteUpdate();
             dh.Close();
             new BlogDefaultLayout().PageCacheClear("All");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
         /// <summary>
         /// 保存设置中的文本框信息

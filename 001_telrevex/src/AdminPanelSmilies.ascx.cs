@@ -57,8 +57,7 @@ namespace telrevex
             //更新缓存
             BlogDefaultLayout Layout=new BlogDefaultLayout();
             Layout.PageCacheClear("Page");
-            // Throws if the request carries no Referer header, since UrlReferrer is then null.
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
 
         //更新所有表情贴纸

@@ -81,8 +81,8 @@ namespace telrevex
                 Response.Cookies.Add(cookie);
             }
             // 跳转到消息页面
-            Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-            Cache["MsgBoxMessage"] = lan.T_logout_done;
+            Session["MsgBoxUrl"] = Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString();
+            Session["MsgBoxMessage"] = lan.T_logout_done;
             Response.Redirect("BlogEdit.aspx?act=MsgBox");
         }
     }

@@ -50,7 +50,7 @@ namespace telrevex
                 string str2 = "";
                 string text1 = this.ddl_log_catid.SelectedValue;
                 string text2 = this.txt_log_title.Text;
-                string text3 = this.Request.Cookies["blUser"].Value.ToString();
+                string text3 = UserModule.UserName;
                 string text4 = this.txt_log_trackbackurl.Text;
                 string text5 = this.fckMessage.Value;
                 byte num1 = byte.Parse(this.ddl_log_mode.SelectedValue);
@@ -67,8 +67,8 @@ namespace telrevex
                 if (str1 != "")
                 {
                     string str3 = string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str1;
-                    this.Cache["ErrMessage"] = (object)str3;
-                    this.Cache["ErrCategory"] = (object)lan.T_new_article;
+                    this.Session["ErrMessage"] = (object)str3;
+                    this.Session["ErrCategory"] = (object)lan.T_new_article;
                     this.Response.Redirect("BlogEdit.aspx?act=ErrMsg", false);
                 }
                 else
@@ -97,7 +97,7 @@ namespace telrevex
                     }
                     if (num3 == 0)
                     {
-                        this.Cache["MsgBoxUrl"] = (object)"Default.aspx";
+                        this.Session["MsgBoxUrl"] = (object)"Default.aspx";
                         str2 = lan.T_save_done;
                         if (text4.Trim() != "")
                         {
@@ -118,20 +118,20 @@ namespace telrevex
                     }
                     else
                     {
-                        this.Cache["MsgBoxUrl"] = (object)this.ViewState["ReUrl"].ToString();
+                        this.Session["MsgBoxUrl"] = (object)(this.ViewState["ReUrl"] ?? "Default.aspx").ToString();
                         str2 = lan.T_update_done;
                     }
                     var blogDefaultLayout = new BlogDefaultLayout();
                     blogDefaultLayout.PageCacheClear("Page");
                     dataHandle.Close();
-                    this.Cache["MsgBoxMessage"] = (object)str2;
+                    this.Session["MsgBoxMessage"] = (object)str2;
                     this.Response.Redirect("BlogEdit.aspx?act=MsgBox", false);
                 }
             }
             catch (Exception ex)
             {
-                this.Cache["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)ex.ToString());
-                this.Cache["ErrCategory"] = (object)lan.T_new_article;
+                this.Session["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)ex.ToString());
+                this.Session["ErrCategory"] = (object)lan.T_new_article;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
         }

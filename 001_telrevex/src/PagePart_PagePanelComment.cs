@@ -16,7 +16,7 @@ namespace telrevex
         protected System.Web.UI.WebControls.Literal ltl_Page_Head_Navigate;
         protected System.Web.UI.WebControls.Repeater rptComment;
         protected System.Web.UI.WebControls.Literal ltl_Page_Foot_Navigate;
-        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=CommDelete&id=$log_id$&cid=$comm_id$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_comment$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=CommDelete&id=$log_id$&cid=$comm_id$&token=$token$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_comment$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -65,14 +65,14 @@ namespace telrevex
             if (text == "")
                 str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment");
             else
-                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment&q=" + text);
+                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment&q=" + HttpUtility.UrlEncode(text));
             this.ltl_Page_Head_Navigate.Text = str2;
             this.ltl_Page_Foot_Navigate.Text = str2;
         }
 
         protected string Get_Admin_Opt(string log_id, string comm_id)
         {
-            return this.Request.Cookies["blUser"] != null ? this.Admin_Opt.Replace("$comm_id$", comm_id).Replace("$log_id$", log_id).Replace("$blogSkin$", this.Cache["blogSkin"].ToString()) : "";
+            return UserModule.UserName != null ? this.Admin_Opt.Replace("$comm_id$", comm_id).Replace("$token$", UserModule.DeleteToken).Replace("$log_id$", log_id).Replace("$blogSkin$", this.Cache["blogSkin"].ToString()) : "";
         }
     }
 }

@@ -15,15 +15,15 @@ namespace telrevex
 
 		protected void Page_Load(object sender, EventArgs e)
 		{
-			if (Cache["ErrCategory"] != null)
+			if (Session["ErrCategory"] != null)
 			{
-				ltl_ErrCategory.Text = Cache["ErrCategory"].ToString();
-				Cache.Remove("ErrCategory");
+				ltl_ErrCategory.Text = Session["ErrCategory"].ToString();
+				Session.Remove("ErrCategory");
 			}
-			if (Cache["ErrMessage"] != null)
+			if (Session["ErrMessage"] != null)
 			{
-				ltl_ErrMessage.Text = Cache["ErrMessage"].ToString();
-				Cache.Remove("ErrMessage");
+				ltl_ErrMessage.Text = Session["ErrMessage"].ToString();
+				Session.Remove("ErrMessage");
 			}
 		}
 	}

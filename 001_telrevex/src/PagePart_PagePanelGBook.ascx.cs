@@ -28,7 +28,7 @@ namespace telrevex
 		protected Button btn_Save;
 
 		private string Admin_Opt = @"<a href=""BlogEdit.aspx?act=GbEdit&id=$gb_id$"" title=""$T_edit$""><img src=""skins/$blogSkin$/images/icon_edit.gif"" alt=""$T_edit$"" /></a> |
-<a href=""Item_Delete.ashx?act=MsgDelete&id=$gb_id$"" title=""$T_delete$"" onclick=""return confirm('$T_confirm_delete_comment$?')""><img src=""skins/$blogSkin$/images/icon_del.gif"" alt=""$T_delete$"" /></a> |";
+<a href=""Item_Delete.ashx?act=MsgDelete&id=$gb_id$&token=$token$"" title=""$T_delete$"" onclick=""return confirm('$T_confirm_delete_comment$?')""><img src=""skins/$blogSkin$/images/icon_del.gif"" alt=""$T_delete$"" /></a> |";
 		protected WebRuntime WebR = new WebRuntime();
 		protected CharsHandle.CharsClass Chc = new CharsHandle.CharsClass();
 
@@ -96,7 +96,7 @@ namespace telrevex
 					}
 					else
 					{
-						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "&act=Gb&q=" + Request_q);
+						Page_Navigate = WebR.Page_Navigate(pds.PageCount, pageNum, "&act=Gb&q=" + HttpUtility.UrlEncode(Request_q));
 					}				
 					ltl_Page_Head_Navigate.Text = Page_Navigate;
 					ltl_Page_Foot_Navigate.Text = Page_Navigate;
@@ -147,14 +147,14 @@ namespace telrevex
 			if (gb_username.Trim() == "") { ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid); }
 			if (gb_Email.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_email_invalid); }
 			if (gb_content.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_content_blank); }
-			if (Request.Cookies["CheckCode_msg"] == null || CheckCode != Request.Cookies["CheckCode_msg"].Value) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
+			if (CheckCode != (string)Session["CheckCode_msg"]) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
 
 			if (ErrMessage != "")
 			{
 				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
 
-				Cache["ErrMessage"] = ErrMessage;
-				Cache["ErrCategory"] = lan.T_login_error;
+				Session["ErrMessage"] = ErrMessage;
+				Session["ErrCategory"] = lan.T_login_error;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 				return;
 			}
@@ -181,14 +181,14 @@ namespace telrevex
 			//清缓存
 			new BlogDefaultLayout().PageCacheClear("Page");
 
-			Response.Redirect(Request.UrlReferrer.ToString());
+			Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
 		}
 
 		protected string Get_Admin_Opt(string gb_id)
 		{
-			if (Request.Cookies["blUser"] != null)
+			if (UserModule.UserName != null)
 			{
-				return Admin_Opt.Replace("$gb_id$", gb_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+				return Admin_Opt.Replace("$gb_id$", gb_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
 			}
 			else
 			{

@@ -43,12 +43,12 @@ namespace telrevex
             string text2 = this.txt_CheckCode.Text;
             if (text1.Trim() == "")
                 str += string.Format("<li>{0}</li>", (object)lan.T_content_blank);
-            if (this.Request.Cookies["CheckCode_msg"] == null || text2 != this.Request.Cookies["CheckCode_msg"].Value)
+            if (text2 != (string)this.Session["CheckCode_msg"])
                 str += string.Format("<li>{0}</li>", (object)lan.T_scode_invalid);
             if (str != "")
             {
-                this.Cache["ErrMessage"] = (object)(string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str);
-                this.Cache["ErrCategory"] = (object)lan.T_login_error;
+                this.Session["ErrMessage"] = (object)(string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str);
+                this.Session["ErrCategory"] = (object)lan.T_login_error;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             else
@@ -56,14 +56,14 @@ namespace telrevex
                 var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                 dataHandle.TargetTableName = "GuestBook";
                 dataHandle.DbParameterAdd("gb_reply", text1, OleDbType.LongVarChar);
-                dataHandle.DbParameterAdd("gb_replyUsername", this.Request.Cookies["blUser"].Value.ToString(), OleDbType.VarChar);
+                dataHandle.DbParameterAdd("gb_replyUsername", UserModule.UserName, OleDbType.VarChar);
                 dataHandle.DbParameterAdd("gb_replyTime", "NOW()");
                 dataHandle.DbConditionAdd("gb_id", int32.ToString(), OleDbType.BigInt);
                 int num = (int)dataHandle.ExecuteUpdate();
                 dataHandle.Close();
                 var blogDefaultLayout = new BlogDefaultLayout();
                 blogDefaultLayout.PageCacheClear("Page");
-                this.Response.Redirect(this.ViewState["ReUrl"].ToString());
+                this.Response.Redirect((this.ViewState["ReUrl"] ?? "Default.aspx").ToString());
             }
         }
 
@@ -71,8 +71,8 @@ namespace telrevex
         {
             if (this.Request.QueryString["id"] == null)
             {
-                this.Cache["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)lan.T_no_entry);
-                this.Cache["ErrCategory"] = (object)lan.T_guestbook;
+                this.Session["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)lan.T_no_entry);
+                this.Session["ErrCategory"] = (object)lan.T_guestbook;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             int num = int.Parse(this.Request.QueryString["id"]);

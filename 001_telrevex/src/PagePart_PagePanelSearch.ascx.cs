@@ -32,23 +32,23 @@ namespace telrevex
 		{
 			if (q.Text.Trim().Length < 3)
 			{
-				Cache["ErrMessage"] = "<li>Keyword length must greater than 3 chars.</li>";
-				Cache["ErrCategory"] = lan.T_search;
+				Session["ErrMessage"] = "<li>Keyword length must greater than 3 chars.</li>";
+				Session["ErrCategory"] = lan.T_search;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 			}
 			switch (searchType.SelectedValue)
 			{
 				case "articles":
-					Response.Redirect("Default.aspx?q=" + q.Text);
+					Response.Redirect("Default.aspx?q=" + Server.UrlEncode(q.Text));
 					break;
 				case "comments":
-					Response.Redirect("Default.aspx?act=Comment&q=" + q.Text);
+					Response.Redirect("Default.aspx?act=Comment&q=" + Server.UrlEncode(q.Text));
 					break;
 				case "guestbook":
-					Response.Redirect("Default.aspx?act=Gb&q=" + q.Text);
+					Response.Redirect("Default.aspx?act=Gb&q=" + Server.UrlEncode(q.Text));
 					break;
 				case "trackbacks":
-					Response.Redirect("Trackback.aspx?act=List&q=" + q.Text);
+					Response.Redirect("Trackback.aspx?act=List&q=" + Server.UrlEncode(q.Text));
 					break;
 			}
 		}

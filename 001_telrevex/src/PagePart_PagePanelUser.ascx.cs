@@ -28,10 +28,10 @@ namespace telrevex
 			{
 				btn_Login.Text = lan.T_login;
 				hlnk_LoginOut.Text = lan.T_logout;
-				if (Request.Cookies["blUser"] != null)
+				if (UserModule.UserName != null)
 				{
 					UserStateView.ActiveViewIndex = 1;
-					ltl_UserName.Text = Request.Cookies["blUser"].Value;
+					ltl_UserName.Text = UserModule.UserName;
 				}
 				else
 				{
@@ -50,13 +50,13 @@ namespace telrevex
 
 			if (UserName.Trim() == "") { ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid); }
 			if (Password.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid); }
-			if (Request.Cookies["CheckCode_login"] == null || CheckCode != Request.Cookies["CheckCode_login"].Value) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
+			if (CheckCode != (string)Session["CheckCode_login"]) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
 
 			if (ErrMessage != "")
 			{
 				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
-				Cache["ErrMessage"] = ErrMessage;
-				Cache["ErrCategory"] = lan.T_login_error;
+				Session["ErrMessage"] = ErrMessage;
+				Session["ErrCategory"] = lan.T_login_error;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 				return;
 			}
@@ -73,10 +73,10 @@ namespace telrevex
 
 				HttpCookie cookie = new HttpCookie("blUser", UserName);
 				cookie.Expires = System.DateTime.MinValue;
-				Response.Cookies.Add(cookie);
+				Response.Cookies.Add(UserModule.UserCookie(cookie));
 
-				Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-				Cache["MsgBoxMessage"] = lan.T_login_already;
+				Session["MsgBoxUrl"] = (Request.UrlReferrer ?? Request.Url).ToString();
+				Session["MsgBoxMessage"] = lan.T_login_already;
 				Response.Redirect("BlogEdit.aspx?act=MsgBox");
 				return;
 			}
@@ -86,8 +86,8 @@ namespace telrevex
 
 				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete);
 				ErrMessage += string.Format("<li>{0}</li>", lan.T_login_fail);
-				Cache["ErrMessage"] = ErrMessage;
-				Cache["ErrCategory"] = lan.T_login_error;
+				Session["ErrMessage"] = ErrMessage;
+				Session["ErrCategory"] = lan.T_login_error;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 			}
 

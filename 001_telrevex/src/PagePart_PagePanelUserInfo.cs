@@ -25,7 +25,7 @@ namespace telrevex
             if (this.Page.IsPostBack)
                 return;
             this.btn_Save_Change.Text = lan.T_save_change;
-            this.ltl_UserName.Text = this.Request.Cookies["blUser"].Value;
+            this.ltl_UserName.Text = UserModule.UserName;
             ListItem listItem1 = new ListItem(lan.T_gender0, "0");
             listItem1.Selected = true;
             this.rbtnl_Gender.Items.Add(listItem1);
@@ -38,7 +38,7 @@ namespace telrevex
         protected void btn_Save_Change_Click(object sender, EventArgs e)
         {
             string str1 = "";
-            string str2 = this.Request.Cookies["blUser"].Value;
+            string str2 = UserModule.UserName;
             string text1 = this.txt_CheckCode.Text;
             string text2 = this.txt_Password.Text;
             string text3 = this.txt_NewPassword.Text;
@@ -50,14 +50,14 @@ namespace telrevex
             byte num2 = !this.chk_HideEmail.Checked ? (byte)0 : (byte)1;
             if (text2.Trim() == "")
                 str1 += string.Format("<li>{0}</li>", (object)lan.T_password_invalid);
-            if (this.Request.Cookies["CheckCode_ue"] == null || text1 != this.Request.Cookies["CheckCode_ue"].Value)
+            if (text1 != (string)this.Session["CheckCode_ue"])
                 str1 += string.Format("<li>{0}</li>", (object)lan.T_scode_invalid);
             if (text3 != "" && text4 != text3)
                 str1 += string.Format("<li>{0}</li>", (object)lan.T_old_password_invalid);
             if (str1 != "")
             {
-                this.Cache["ErrMessage"] = (object)str1;
-                this.Cache["ErrCategory"] = (object)"";
+                this.Session["ErrMessage"] = (object)str1;
+                this.Session["ErrCategory"] = (object)"";
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             else
@@ -80,14 +80,14 @@ namespace telrevex
                 dataHandle.Close();
                 if (num3 > 0)
                 {
-                    this.Cache["MsgBoxUrl"] = (object)this.Request.UrlReferrer.ToString();
-                    this.Cache["MsgBoxMessage"] = (object)lan.T_profile_updated;
+                    this.Session["MsgBoxUrl"] = (object)(this.Request.UrlReferrer ?? this.Request.Url).ToString();
+                    this.Session["MsgBoxMessage"] = (object)lan.T_profile_updated;
                     this.Response.Redirect("BlogEdit.aspx?act=MsgBox");
                 }
                 else
                 {
-                    this.Cache["ErrMessage"] = (object)lan.T_login_fail;
-                    this.Cache["ErrCategory"] = (object)"";
+                    this.Session["ErrMessage"] = (object)lan.T_login_fail;
+                    this.Session["ErrCategory"] = (object)"";
                     this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 }
             }

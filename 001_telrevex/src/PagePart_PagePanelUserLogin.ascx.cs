@@ -23,7 +23,7 @@ namespace telrevex
 		{
 			if (!Page.IsPostBack)
 			{
-				if (Request.Cookies["blUser"] != null)
+				if (UserModule.UserName != null)
 				{
 					Response.Redirect("Default.aspx");
 				}
@@ -46,13 +46,13 @@ namespace telrevex
 
 			if (UserName.Trim() == "") { ErrMessage = string.Format("<li>{0}</li>", lan.T_username_invalid); }
 			if (Password.Trim() == "") { ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid); }
-			if (Request.Cookies["CheckCode_login"] == null || CheckCode != Request.Cookies["CheckCode_login"].Value) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
+			if (CheckCode != (string)Session["CheckCode_login"]) { ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid); }
 
 			if (ErrMessage != "")
 			{
 				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
-				Cache["ErrMessage"] = ErrMessage;
-				Cache["ErrCategory"] = lan.T_login_error;
+				Session["ErrMessage"] = ErrMessage;
+				Session["ErrCategory"] = lan.T_login_error;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 				return;
 			}
@@ -77,10 +77,10 @@ namespace telrevex
 					cookie.Expires = System.DateTime.Now.AddDays(CookiesDay);
 				}
 
-				Response.Cookies.Add(cookie);
+				Response.Cookies.Add(UserModule.UserCookie(cookie));
 
-				Cache["MsgBoxUrl"] = Request.UrlReferrer.ToString();
-				Cache["MsgBoxMessage"] = lan.T_login_already;
+				Session["MsgBoxUrl"] = (Request.UrlReferrer ?? Request.Url).ToString();
+				Session["MsgBoxMessage"] = lan.T_login_already;
 				Response.Redirect("BlogEdit.aspx?act=MsgBox");
 				return;
 			}
@@ -90,8 +90,8 @@ namespace telrevex
 
 				ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete);
 				ErrMessage += string.Format("<li>{0}</li>", lan.T_login_fail);
-				Cache["ErrMessage"] = ErrMessage;
-				Cache["ErrCategory"] = lan.T_login_error;
+				Session["ErrMessage"] = ErrMessage;
+				Session["ErrCategory"] = lan.T_login_error;
 				Response.Redirect("BlogEdit.aspx?act=ErrMsg");
 			}
 

@@ -103,11 +103,11 @@ namespace telrevex
                 }
 
                 // 验证用户是否登录，登录的话显示管理选项
-                if (Request.Cookies["blUser"] != null)
+                if (UserModule.UserName != null)
                 {
                     string tmpStr = "<a href=\"BlogEdit.aspx?act=Edit&id={0}\" title=\"$T_edit$\"><img src=\"skins/{1}/images/icon_edit.gif\" alt=\"$T_edit$\" /></a> |\r\n" +
-                        "<a href=\"Item_Delete.ashx?act=Delete&id={2}\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/{3}/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
-                    string tmp = string.Format(tmpStr, id, Cache["blogSkin"].ToString(), id, Cache["blogSkin"].ToString());
+                        "<a href=\"Item_Delete.ashx?act=Delete&id={2}&token={4}\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/{3}/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+                    string tmp = string.Format(tmpStr, id, Cache["blogSkin"].ToString(), id, Cache["blogSkin"].ToString(), UserModule.DeleteToken);
                     ltl_Admin_Opt.Text = tmp.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_article$", lan.T_confirm_delete_article);
                 }
                 #endregion
@@ -140,14 +140,14 @@ namespace telrevex
                 ErrMessage += string.Format("<li>{0}</li>", lan.T_email_invalid);
             if (comm_content.Trim() == "")
                 ErrMessage += string.Format("<li>{0}</li>", lan.T_content_blank);
-            if (Request.Cookies["CheckCode_comm"] == null || CheckCode != Request.Cookies["CheckCode_comm"].Value)
+            if (CheckCode != (string)Session["CheckCode_comm"])
                 ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
 
             if (ErrMessage != "")
             {
                 ErrMessage = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
-                Cache["ErrMessage"] = ErrMessage;
-                Cache["ErrCategory"] = lan.T_login_error;
+                Session["ErrMessage"] = ErrMessage;
+                Session["ErrCategory"] = lan.T_login_error;
                 Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 return;
             }
@@ -178,17 +178,17 @@ namespace telrevex
             new BlogDefaultLayout().PageCacheClear("Page");
 
             //跳转到发来请求的页面
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect((Request.UrlReferrer ?? Request.Url).ToString());
         }
         #endregion
         #region 取得管理选项
 
-        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=CommDelete&id=$log_id$&cid=$comm_id$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_comment$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=CommDelete&id=$log_id$&cid=$comm_id$&token=$token$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_comment$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
 
         protected string Get_Admin_Opt(string comm_id)
         {
-            if (Request.Cookies["blUser"] != null)
-                return Admin_Opt.Replace("$comm_id$", comm_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+            if (UserModule.UserName != null)
+                return Admin_Opt.Replace("$comm_id$", comm_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             else
                 return "";
         }

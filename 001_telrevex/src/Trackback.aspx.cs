@@ -21,7 +21,7 @@ namespace telrevex
             Trackback_Class blogTB = new Trackback_Class();
             Response.Clear();
             Response.ContentType = "text/xml";
-            Response.Write(blogTB.ProcessPing(Request, int.Parse(Request.QueryString["id"])));
+            Response.Write(blogTB.ProcessPing(Request, int.TryParse(Request.QueryString["id"], out int id) ? id : -1));
         }
     }
 }

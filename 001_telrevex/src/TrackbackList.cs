@@ -14,7 +14,7 @@ namespace telrevex
     {
 
         //一些从语言文件读取语言的变量
-        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=TbDelete&id=$log_id$&tid=$tb_id$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_trackback$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+        private string Admin_Opt = " <a href=\"Item_Delete.ashx?act=TbDelete&id=$log_id$&tid=$tb_id$&token=$token$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_trackback$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
@@ -37,7 +37,8 @@ namespace telrevex
                     Response.Clear();
                     Response.ContentType = "text/xml";
 
-                    Response.Write(tbClass.ProcessPing(Request, int.Parse(Request.QueryString["id"])));
+                    Response.Write(tbClass.ProcessPing(Request, int.TryParse(Request.QueryString["id"], out int id) ? id : -1));
+                    Response.End();
 
                     break;
             }
@@ -119,7 +120,7 @@ namespace telrevex
             }
             else
             {
-                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "&act=List&q=" + key);
+                strPage_Navigate = new WebRuntime().Page_Navigate(pdsTrackbackList.PageCount, page, "&act=List&q=" + HttpUtility.UrlEncode(key));
             }
 
             ltl_Page_Head_Navigate.Text = strPage_Navigate;
@@ -131,9 +132,9 @@ namespace telrevex
         protected string Get_Admin_Opt(string log_id, string tb_id)
         { 
             //管理员的删除链接
-            if (Request.Cookies["blUser"] != null)
+            if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$tb_id$", tb_id).Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$tb_id$", tb_id).Replace("$token$", UserModule.DeleteToken).Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {

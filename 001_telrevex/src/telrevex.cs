@@ -41,7 +41,7 @@ namespace telrevex
         }
 
         private CharsHandle.CharsClass ChrCls = new CharsHandle.CharsClass();
-        private string Admin_Opt = "<a href=\"BlogEdit.aspx?act=Edit&id=$log_id$\" title=\"$T_edit$\"><img src=\"skins/$blogSkin$/images/icon_edit.gif\" alt=\"$T_edit$\" /></a> |\r\n<a href=\"Item_Delete.ashx?act=Delete&id=$log_id$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+        private string Admin_Opt = "<a href=\"BlogEdit.aspx?act=Edit&id=$log_id$\" title=\"$T_edit$\"><img src=\"skins/$blogSkin$/images/icon_edit.gif\" alt=\"$T_edit$\" /></a> |\r\n<a href=\"Item_Delete.ashx?act=Delete&id=$log_id$&token=$token$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
 
         // 展示列表页面
         protected void Page_Load(object sender, EventArgs e)
@@ -113,18 +113,18 @@ namespace telrevex
                     dh.TargetTableName = "blog_Article, blog_Category";
                     dh.DbSelectRecordFields = "log_id, log_catID, log_title, log_author, log_content, log_postTime, log_commentCount, log_viewCount, log_trackbackCount, cat_name";
                     dh.DbSelectArrayFields = "log_postTime DESC";
-                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected == "false")
+                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected != "true")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1");
                     }
-                    if (vd == DateTime.MinValue && cat > 0 && q == "" && Selected == "false")
+                    if (cat > 0)
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_catID", cat.ToString(), OleDbType.BigInt);
                         dh.DbConditionAdd("log_mode", "1");
                     }
-                    if (vd != DateTime.MinValue && cat <= 0 && q == "" && Selected == "false")
+                    if (vd != DateTime.MinValue)
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1");
@@ -133,13 +133,13 @@ namespace telrevex
                         dh.DbConditionAdd("DATEDIFF('d', log_postTime, #" + vd + "#)", "0");
                         ltl_ViewDate.Text = vd.Month + lan.T_month + vd.Year;
                     }
-                    if (vd == DateTime.MinValue && cat <= 0 && q != "" && Selected == "false")
+                    if (q != "")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1");
                         dh.DbConditionAdd("(log_title LIKE '%" + q.Replace("'", "''") + "%' OR log_content LIKE '%" + q.Replace("'", "''") + "%')", "");
                     }
-                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected == "true")
+                    if (Selected == "true")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
@@ -180,7 +180,7 @@ namespace telrevex
                 }
                 if (q != "")
                 {
-                    strPage_Navigate = new Layout.WebRuntime().Page_Navigate(pds.PageCount, pageNumber, "&q=" + q);
+                    strPage_Navigate = new Layout.WebRuntime().Page_Navigate(pds.PageCount, pageNumber, "&q=" + HttpUtility.UrlEncode(q));
                 }
                 if (Selected == "true")
                 {
@@ -206,9 +206,9 @@ namespace telrevex
 
         protected string Get_Admin_Opt(string log_id)
         {
-            if (Request.Cookies["blUser"] != null)
+            if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$log_id$", log_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {
@@ -245,7 +245,7 @@ namespace telrevex
         }
 
         private CharsHandle.CharsClass ChrCls = new CharsHandle.CharsClass();
-        private string Admin_Opt = "<a href=\"BlogEdit.aspx?act=Edit&id=$log_id$\" title=\"$T_edit$\"><img src=\"skins/$blogSkin$/images/icon_edit.gif\" alt=\"$T_edit$\" /></a> |\r\n<a href=\"Item_Delete.ashx?act=Delete&id=$log_id$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
+        private string Admin_Opt = "<a href=\"BlogEdit.aspx?act=Edit&id=$log_id$\" title=\"$T_edit$\"><img src=\"skins/$blogSkin$/images/icon_edit.gif\" alt=\"$T_edit$\" /></a> |\r\n<a href=\"Item_Delete.ashx?act=Delete&id=$log_id$&token=$token$\" title=\"$T_delete$\" onclick=\"return confirm('$T_confirm_delete_article$?')\"><img src=\"skins/$blogSkin$/images/icon_del.gif\" alt=\"$T_delete$\" /></a> |";
 
         // 展示页面内容
         protected void Page_Load(object sender, EventArgs e)
@@ -317,18 +317,18 @@ namespace telrevex
                     dh.TargetTableName = "blog_Article, blog_Category";
                     dh.DbSelectRecordFields = "log_id, log_catID, log_title, log_author, log_content, log_postTime, log_commentCount, log_viewCount, log_trackbackCount, cat_name";
                     dh.DbSelectArrayFields = "log_postTime DESC";
-                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected == "false")
+                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected != "true")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
                     }
-                    if (vd == DateTime.MinValue && cat > 0 && q == "" && Selected == "false")
+                    if (cat > 0)
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_catID", cat.ToString(), OleDbType.BigInt);
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
                     }
-                    if (vd != DateTime.MinValue && cat <= 0 && q == "" && Selected == "false")
+                    if (vd != DateTime.MinValue)
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
@@ -337,13 +337,13 @@ namespace telrevex
                         dh.DbConditionAdd("DATEDIFF('d', log_postTime, #" + vd + "#)", "0");
                         ltl_ViewDate.Text = vd.Month + lan.T_month + vd.Year;
                     }
-                    if (vd == DateTime.MinValue && cat <= 0 && q != "" && Selected == "false")
+                    if (q != "")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
                         dh.DbConditionAdd("(log_title LIKE '%" + q.Replace("'", "''") + "%' OR log_content LIKE '%" + q.Replace("'", "''") + "%')", "");
                     }
-                    if (vd == DateTime.MinValue && cat <= 0 && q == "" && Selected == "true")
+                    if (Selected == "true")
                     {
                         dh.DbConditionAdd("log_catID", "cat_id");
                         dh.DbConditionAdd("log_mode", "1", OleDbType.TinyInt);
@@ -384,7 +384,7 @@ namespace telrevex
                 }
                 if (q != "")
                 {
-                    strPage_Navigate = new Layout.WebRuntime().Page_Navigate(pds.PageCount, pageNumber, "&q=" + q);
+                    strPage_Navigate = new Layout.WebRuntime().Page_Navigate(pds.PageCount, pageNumber, "&q=" + HttpUtility.UrlEncode(q));
                 }
                 if (Selected == "true")
                 {
@@ -410,9 +410,9 @@ namespace telrevex
 
         protected string Get_Admin_Opt(string log_id)
         {
-            if (Request.Cookies["blUser"] != null)
+            if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$log_id$", log_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {

@@ -4,7 +4,7 @@ using System.Web.Caching;
 
 namespace telrevex.HttpHandle
 {
-    public class BlogHttpHandler : IHttpHandler
+    public class BlogHttpHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         #region IHttpHandler 成员
@@ -39,21 +39,20 @@ namespace telrevex.HttpHandle
         private void threadImageCode(HttpRequest Request, HttpResponse Response)
         {
             BlogImageCode ImageCode = new BlogImageCode();
-            string CookieName = "";
+            string CodeName = "";
             string CodeValue = "";
             if (Request.QueryString["it"] != null)
             {
-                CookieName = "CheckCode_" + Request.QueryString["it"];
+                CodeName = "CheckCode_" + Request.QueryString["it"];
             }
             else
             {
-                CookieName = "CheckCode";
+                CodeName = "CheckCode";
             }
 
+            //验证码只存在服务器端的会话中，不发给客户端
             CodeValue = ImageCode.RndNum(4);
-            HttpCookie ImageCodeCookie = new HttpCookie(CookieName, CodeValue);
-            ImageCodeCookie.Expires = DateTime.MinValue;
-            Response.Cookies.Add(ImageCodeCookie);
+            HttpContext.Current.Session[CodeName] = CodeValue;
             ImageCode.CreateImages(CodeValue);
         }
 
@@ -61,7 +60,8 @@ namespace telrevex.HttpHandle
         {
             UserModule.User_State_Check();
             BlogItem_Delete ItemDelList = new BlogItem_Delete();
-            switch (Request.QueryString["act"])
+            //只有带本次登录防伪令牌的链接才删除，别的网站引来的请求什么也不删
+            switch (Request.QueryString["token"] == UserModule.DeleteToken ? Request.QueryString["act"] : null)
             {
                 case "Delete":
                     ItemDelList.blog_Delete(Request);
@@ -78,7 +78,7 @@ namespace telrevex.HttpHandle
             }
 
             new Layout.BlogDefaultLayout().PageCacheClear("Page");
-            Response.Redirect(Request.UrlReferrer.ToString());
+            Response.Redirect(Request.UrlReferrer == null ? "Default.aspx" : Request.UrlReferrer.ToString());
         }
 
         public bool IsReusable
