@@ -63,6 +63,7 @@ public class ReaderTests(Site site)
         var visitor = new Browser();
         Assert.Contains("<a href=\"article1.aspx\">first article</a>", visitor.Get("Default.aspx"));
         Assert.Contains("<h2>Hello, world</h2>", visitor.Get("article1.aspx"));
+        Assert.Equal("/", visitor.Send(HttpMethod.Get, "article99999999999.aspx").Headers.Location.OriginalString);
     }
 
     /// <summary>The main column of the page that the "2" link of a list leads to.</summary>

@@ -31,7 +31,8 @@ namespace telrevex.HttpHandle
             }
             catch
             {
-                Context.Response.Redirect(Context.Request.Url.ToString());
+                //出错时转到首页，转回本地址只会再出错，无限重定向
+                Context.Response.Redirect("~/");
             }
 
         }
