@@ -26,9 +26,10 @@ public class SqlClientExampleTests
             "count: 4",
             "field title of the dearest: Ulysses",
             "update: 1",
+            "field title at 15: Emma",
             "delete: 1",
             "has Walden: False",
-            "error: System.Data.SqlClient.SqlException (0x80131904): no such table: Missing" }, Output.Value.Take(10));
+            "error: System.Data.SqlClient.SqlException (0x80131904): no such table: Missing" }, Output.Value.Take(11));
     }
 
     [Fact]
@@ -36,5 +37,6 @@ public class SqlClientExampleTests
     {
         Assert.Contains("procedure non-query total: 3", Output.Value);
         Assert.Contains("procedure dataset: Ulysses,30; total: 1", Output.Value);
+        Assert.Contains("procedure reader: Dune;Ulysses; total: 2", Output.Value);
     }
 }

@@ -74,6 +74,17 @@ namespace SqlClientExample
 
             dh.Reset();
             dh.TargetTableName = "Books";
+            dh.DbParameterAdd("price", 15, SqlDbType.Int);
+            dh.DbConditionAdd("Books.price", 14, SqlDbType.Int);
+            dh.ExecuteUpdate();
+            dh.Reset();
+            dh.TargetTableName = "Books";
+            dh.DbSelectRecordFields = "title";
+            dh.DbConditionAdd("price", 15, SqlDbType.Int);
+            Console.WriteLine("field title at 15: " + dh.ExecuteField());
+
+            dh.Reset();
+            dh.TargetTableName = "Books";
             dh.DbConditionAdd("price", "8");
             Console.WriteLine("delete: " + dh.ExecuteDelete());
 
@@ -105,12 +116,22 @@ namespace SqlClientExample
             Console.WriteLine("procedure non-query total: " + sp.ParametersOuterColl["@total"]);
 
             sp.Reset();
-            sp.ParametersOuterColl.Clear();
             sp.TargetStoreName = "BooksFrom";
             sp.DbParameterAdd("@minPrice", 26, SqlDbType.Int);
             sp.DbParameterOuterAdd("@total", SqlDbType.Int);
             DataSet ds = sp.ExecuteDataSet();
             Console.WriteLine("procedure dataset: " + Rows(ds.Tables[0]) + " total: " + sp.ParametersOuterColl["@total"]);
+
+            sp.Reset();
+            sp.TargetStoreName = "BooksFrom";
+            sp.DbParameterAdd("@minPrice", 20, SqlDbType.Int);
+            sp.DbParameterOuterAdd("@total", SqlDbType.Int);
+            SqlDataReader rows = sp.ExecuteReader();
+            string titles = "";
+            while (rows.Read())
+                titles += rows["title"] + ";";
+            rows.Close();
+            Console.WriteLine("procedure reader: " + titles + " total: " + sp.ParametersOuterColl["@total"]);
             sp.Close();
         }
 

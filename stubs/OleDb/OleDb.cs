@@ -36,6 +36,8 @@ namespace System.Data.OleDb
         internal OleDbType Type;
         public object Value { get; set; }
 
+        public OleDbParameter(string name, OleDbType type) { Type = type; }
+
         internal object SqliteValue()
         {
             switch (Type)
@@ -59,11 +61,13 @@ namespace System.Data.OleDb
 
         public OleDbParameter Add(string name, OleDbType type)
         {
-            OleDbParameter parameter = new OleDbParameter { Type = type };
+            OleDbParameter parameter = new OleDbParameter(name, type);
             Items.Add(parameter);
             return parameter;
         }
 
+        public int Count { get { return Items.Count; } }
+        public void Insert(int index, OleDbParameter parameter) { Items.Insert(index, parameter); }
         public void Clear() { Items.Clear(); }
     }
 

@@ -24,6 +24,7 @@ namespace Prirolor.DataHandle.OleDb
 		private string DbArrayFields="";
 		private string SqlInsertFields="";
 		private string SqlInsertValues="";
+		private int ConditionParameterCount=0; //参数化条件的个数：OleDb 按 ? 的位置取参数，UPDATE 中 SET 的 ? 在 WHERE 之前，所以条件参数总排在最后
 
 	
 		public string TargetTableName
@@ -108,6 +109,7 @@ namespace Prirolor.DataHandle.OleDb
 			DbArrayFields="";
 			SqlInsertFields="";
 			SqlInsertValues="";
+			ConditionParameterCount=0;
 		}
         /// <summary>
         /// 关闭数据库连接
@@ -238,7 +240,9 @@ namespace Prirolor.DataHandle.OleDb
 					throw new Exception("DbParameterAdd(string Field, string Value, OleDbType dbtype)数据字段格式有问题！");
 				}
 			
-				opc.Add(Field,dbtype).Value=Value;
+				OleDbParameter parameter=new OleDbParameter(Field,dbtype);
+				parameter.Value=Value;
+				opc.Insert(opc.Count-ConditionParameterCount,parameter);
 				if (SqlUpdateField=="") 
 				{
 					SqlUpdateField=string.Format(" {0} = ? ", Field );
@@ -287,7 +291,9 @@ namespace Prirolor.DataHandle.OleDb
                     throw new Exception("DbParameterAdd(string Field, int Value, OleDbType dbtype)数据字段格式有问题！");
 				}
 			
-				opc.Add(Field,dbtype).Value=Value;
+				OleDbParameter parameter=new OleDbParameter(Field,dbtype);
+				parameter.Value=Value;
+				opc.Insert(opc.Count-ConditionParameterCount,parameter);
 				if (SqlUpdateField=="") 
 				{
 					SqlUpdateField=string.Format(" {0} = ? ", Field );
@@ -403,6 +409,7 @@ namespace Prirolor.DataHandle.OleDb
 				else
 				{
 					opc.Add(Field,dbtype).Value=Value;
+					ConditionParameterCount++;
 					if (SqlCondition=="") 
 					{
 						SqlCondition=string.Format(" WHERE {0}= ? " , Field);
@@ -441,6 +448,7 @@ namespace Prirolor.DataHandle.OleDb
 				else
 				{                   
 					opc.Add(Field,dbtype).Value=Value;
+					ConditionParameterCount++;
 					if (SqlCondition=="") 
 					{
 						SqlCondition=string.Format(" WHERE {0}= ? " , Field);
@@ -614,13 +622,14 @@ namespace Prirolor.DataHandle.OleDb
 				{
 					throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
 				}
-				SqlSentence=string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}" , DbRecordFields,TargetTable, SqlCondition  );
+				string CountField=(DbRecordFields=="*"?"RecordCount":DbRecordFields); //没有指定字段名时，* 不能作别名
+				SqlSentence=string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}" , CountField,TargetTable, SqlCondition  );
 				cmd.Connection=conn;
 				cmd.CommandText=SqlSentence;
 				dr = cmd.ExecuteReader();
 				while (dr.Read()) 
 				{ 
-					iRet= (int)dr[DbRecordFields];
+					iRet= (int)dr[CountField];
 
 				}
 				dr.Close();
@@ -661,6 +670,7 @@ namespace Prirolor.DataHandle.OleDb
 			}
 			catch(Exception e) 
 			{
+				if (dr!=null && !dr.IsClosed) dr.Close();
                 throw new Exception(e.ToString());
 			}
 	

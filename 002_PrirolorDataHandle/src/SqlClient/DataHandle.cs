@@ -213,11 +213,12 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Field.Trim() == "")
                     throw new Exception("DbParameterAdd(string Field, string Value)数据字段格式有问题！");
-                opc.Add(Field, dbtype).Value = Value;
+                string Para = "@p" + opc.Count; //参数按序号命名：字段名可带表名，同一字段也可既更新又作条件
+                opc.Add(Para, dbtype).Value = Value;
                 if (SqlUpdateField == "")
-                    SqlUpdateField = string.Format(" {0} = @{0} ", Field);
+                    SqlUpdateField = string.Format(" {0} = {1} ", Field, Para);
                 else
-                    SqlUpdateField += string.Format(", {0} = @{0} ", Field);
+                    SqlUpdateField += string.Format(", {0} = {1} ", Field, Para);
 
                 if (SqlInsertFields == "")
                     SqlInsertFields = Field;
@@ -225,9 +226,9 @@ namespace Prirolor.DataHandle.SqlClient
                     SqlInsertFields += ", " + Field;
 
                 if (SqlInsertValues == "")
-                    SqlInsertValues = "@" + Field;
+                    SqlInsertValues = Para;
                 else
-                    SqlInsertValues += ", @" + Field;
+                    SqlInsertValues += ", " + Para;
 
             }
             catch (Exception printError)
@@ -248,20 +249,21 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Field.Trim() == "")
                     throw new Exception("DbParameterAdd(string Field, int Value)数据字段格式有问题！");
-                opc.Add(Field, dbtype).Value = Value;
+                string Para = "@p" + opc.Count; //参数按序号命名：字段名可带表名，同一字段也可既更新又作条件
+                opc.Add(Para, dbtype).Value = Value;
                 if (SqlUpdateField == "")
-                    SqlUpdateField = string.Format(" {0} = @{0} ", Field);
+                    SqlUpdateField = string.Format(" {0} = {1} ", Field, Para);
                 else
-                    SqlUpdateField += string.Format(", {0} = @{0} ", Field);
+                    SqlUpdateField += string.Format(", {0} = {1} ", Field, Para);
                 if (SqlInsertFields == "")
                     SqlInsertFields = Field;
                 else
                     SqlInsertFields += ", " + Field;
 
                 if (SqlInsertValues == "")
-                    SqlInsertValues = "@" + Field;
+                    SqlInsertValues = Para;
                 else
-                    SqlInsertValues += ", @" + Field;
+                    SqlInsertValues += ", " + Para;
             }
             catch (Exception printError)
             {
@@ -341,12 +343,13 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Field.Trim() == "")
                     throw new Exception("DbConditionAdd(string Field, string Value)数据字段为空或格式有问题！");
-                opc.Add(Field, dbtype).Value = Value;
+                string Para = "@p" + opc.Count;
+                opc.Add(Para, dbtype).Value = Value;
 
                 if (SqlCondition == "")
-                    SqlCondition = string.Format(" WHERE {0}= @{0} ", Field);
+                    SqlCondition = string.Format(" WHERE {0}= {1} ", Field, Para);
                 else
-                    SqlCondition += string.Format("AND {0}= @{0} ", Field);
+                    SqlCondition += string.Format("AND {0}= {1} ", Field, Para);
             }
             catch (Exception printError)
             {
@@ -366,12 +369,13 @@ namespace Prirolor.DataHandle.SqlClient
             {
                 if (Field.Trim() == "")
                     throw new Exception("DbConditionAdd(string Field, int Value)数据字段为空或格式有问题！");
-                opc.Add(Field, dbtype).Value = Value;
+                string Para = "@p" + opc.Count;
+                opc.Add(Para, dbtype).Value = Value;
 
                 if (SqlCondition == "")
-                    SqlCondition = string.Format(" WHERE {0}= @{0} ", Field);
+                    SqlCondition = string.Format(" WHERE {0}= {1} ", Field, Para);
                 else
-                    SqlCondition += string.Format("AND {0}= @{0} ", Field);
+                    SqlCondition += string.Format("AND {0}= {1} ", Field, Para);
             }
             catch (Exception printError)
             {
@@ -513,13 +517,14 @@ namespace Prirolor.DataHandle.SqlClient
                     throw new Exception("TargetTable目标操作数据表没有指定!");
                 if (DbRecordFields.IndexOf(",") > 0)
                     throw new Exception("DbRecordFields,查询记录字段集合格式不正确，只能包含一个字段!");
-                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", DbRecordFields, TargetTable, SqlCondition);
+                string CountField = DbRecordFields == "*" ? "RecordCount" : DbRecordFields; //没有指定字段名时，* 不能作别名
+                SqlSentence = string.Format("SELECT COUNT(*) AS {0} FROM {1} {2}", CountField, TargetTable, SqlCondition);
                 cmd.Connection = conn;
                 cmd.CommandText = SqlSentence;
                 dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
-                    drecordCount = ((int)dr[DbRecordFields]);
+                    drecordCount = ((int)dr[CountField]);
                 }
                 dr.Close();
                 return drecordCount;
@@ -559,6 +564,7 @@ namespace Prirolor.DataHandle.SqlClient
             }
             catch (Exception printError)
             {
+                if (dr != null && dr.IsClosed == false) dr.Close();
                 throw new Exception(printError.ToString());
             }
         }

@@ -20,11 +20,21 @@ namespace Prirolor.DataHandle.SqlClient
         }
 
         /// <summary>
-        /// 参数列表集合
+        /// 参数列表集合（ExecuteReader 的输出参数在 DataReader 关闭后才有值，关闭后读取时取回）
         /// </summary>
         public Hashtable ParametersOuterColl
         {
-            get { return ParaOuterColl; }
+            get
+            {
+                if (dr != null && dr.IsClosed)
+                {
+                    foreach (string s in new ArrayList(ParaOuterColl.Keys))
+                    {
+                        ParaOuterColl[s] = cmd.Parameters[s].Value;
+                    }
+                }
+                return ParaOuterColl;
+            }
         }
 
         #region 类公共变量
@@ -84,6 +94,7 @@ namespace Prirolor.DataHandle.SqlClient
         {
             if (dr != null && dr.IsClosed == false) dr.Close();
             opc.Clear();
+            ParaOuterColl.Clear();
             TargetStore = "";
         }
 
