@@ -107,7 +107,7 @@ namespace telrevex
                             dataHandle.TargetTableName = "blog_Article";
                             dataHandle.DbSelectRecordCount = 1;
                             dataHandle.DbSelectRecordFields = "log_id";
-                            dataHandle.DbSelectArrayFields = "log_postTime DESC";
+                            dataHandle.DbSelectArrayFields = "log_id DESC";
                             dataHandle.DbConditionAdd("log_title", text2, OleDbType.VarWChar);
                             string fieldValue = dataHandle.ExecuteField();
                             string text6 = charsClass.Text_Remove_WebTag(text5);

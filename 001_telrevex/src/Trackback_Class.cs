@@ -134,9 +134,13 @@ namespace telrevex
             newStream.Write(postData, 0, postData.Length);
             newStream.Close();
 
-            //不等待远程站点的返回，为了减少延迟，避免锁定。
+            //不等待远程站点的返回，为了减少延迟，避免锁定；返回到达后关闭它，放开连接。
 
-            wReq.BeginGetResponse(null, null);
+            wReq.BeginGetResponse(delegate (IAsyncResult result)
+            {
+                try { wReq.EndGetResponse(result).Close(); }
+                catch (WebException e) { if (e.Response != null) e.Response.Close(); }
+            }, null);
         }
 
 

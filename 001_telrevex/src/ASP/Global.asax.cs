@@ -39,21 +39,19 @@ namespace ASP
             //在线人数统计
             int User_Count;
 
+            Application.Lock();
             if (Application["OnlineUser"] == null)
             {
                 User_Count = 1;
-                Application.Lock();
                 Application["OnlineUser"] = User_Count;
-                Application.UnLock();
             }
             else
             {
                 User_Count = (Int32)Application["OnlineUser"];
                 User_Count += 1;
-                Application.Lock();
                 Application["OnlineUser"] = User_Count;
-                Application.UnLock();
             }
+            Application.UnLock();
         }
 
         void Session_End(object sender, EventArgs e)
@@ -64,15 +62,15 @@ namespace ASP
             // 设置为 StateServer 或 SQLServer，则不会引发该事件。
 
             //在线人数统计（减去一位，因为会话结束了）
+            Application.Lock();
             if (Application["OnlineUser"] != null)
             {
                 Int32 User_Count = (Int32)Application["OnlineUser"];
                 User_Count -= 1;
-                Application.Lock();
                 Application["OnlineUser"] = User_Count;
-                Application.UnLock();
 
             }
+            Application.UnLock();
         }
     }
 }

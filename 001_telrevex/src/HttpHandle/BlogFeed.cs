@@ -111,7 +111,7 @@ namespace telrevex.HttpHandle
                     strRss.AppendFormat("      <title><![CDATA[{0}]]></title> \r\n", odrLatestArticles["log_title"].ToString());
                     strRss.AppendFormat("      <link><![CDATA[{0}PermaLink.aspx?id={1}]]></link> \r\n", cache["baseURL"].ToString(), odrLatestArticles["log_id"].ToString());
                     strRss.AppendFormat("      <category><![CDATA[{0}]]></category> \r\n", odrLatestArticles["cat_name"].ToString());
-                    strRss.AppendFormat("      <author><![CDATA[{0} <{1}>]]></author> \r\n", cache["blogWebMasterEmail"].ToString(), cache["blogWebMaster"].ToString());
+                    strRss.AppendFormat("      <author><![CDATA[{0} <{1}>]]></author> \r\n", cache["blogWebMaster"].ToString(), cache["blogWebMasterEmail"].ToString());
                     strRss.AppendFormat("      <pubDate>{0}</pubDate> \r\n", ((DateTime)odrLatestArticles["log_postTime"]).ToString("r"));
                     string tempstr = ccRecentCommentList.Text_Remove_WebTag(odrLatestArticles["log_content"].ToString());
                     if ((Int32)ccRecentCommentList.Text_Length(tempstr) > (short)cache["contentAutoSplitChars"])

@@ -38,13 +38,14 @@ namespace telrevex.HttpHandle
             {
                 x = rnd.Next(bmp.Width);
                 y = rnd.Next(bmp.Height);
-                gph.DrawRectangle(new Pen(System.Drawing.Color.LightGray, 0), x, y, 1, 1);
+                using (Pen pen = new Pen(System.Drawing.Color.LightGray, 0))
+                    gph.DrawRectangle(pen, x, y, 1, 1);
             }
 
             //输出文字
             for (int b = 0; b < checkCode.Length; b++)
             {
-                iColor = rnd.Next(7);
+                iColor = rnd.Next(cArray.Length);
                 x = rnd.Next(5);
                 Font ft = new Font(sFont[x], 10, FontStyle.Bold);
                 Brush bs = new SolidBrush(cArray[iColor]);
@@ -54,8 +55,11 @@ namespace telrevex.HttpHandle
                     y2 = 2;
                 }
                 gph.DrawString(checkCode.Substring(b, 1), ft, bs, 3 + (b * 12), y2);
+                ft.Dispose();
+                bs.Dispose();
             }
-            gph.DrawRectangle(new Pen(System.Drawing.Color.Black, 0), 0, 0, bmp.Width - 1, bmp.Height - 1);
+            using (Pen pen = new Pen(System.Drawing.Color.Black, 0))
+                gph.DrawRectangle(pen, 0, 0, bmp.Width - 1, bmp.Height - 1);
 
             //输出图片模块
             MemoryStream ms = new MemoryStream();

@@ -107,7 +107,7 @@ namespace telrevex.Layout
                             sb.AppendFormat(@"<a href=""?page={0}$para$""> {1} </a> | " + "\r\n", i, i);
                         }
                         sb.AppendFormat("<span class=\"pagelink-current\">{0}</span> | \r\n", Pageindex);
-                        for (int i = Pageindex + 1; i < Pageindex + seestep; i++)
+                        for (int i = Pageindex + 1; i <= Pageindex + seestep; i++)
                         {
                             sb.AppendFormat(@"<a href=""?page={0}$para$""> {1} </a> | " + "\r\n", i, i);
                         }
