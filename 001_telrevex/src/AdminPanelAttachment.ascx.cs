@@ -33,6 +33,7 @@ namespace telrevex
             {
                 string FullPathDBBefoureBackName = Server.MapPath("uploads/");
                 System.IO.DirectoryInfo[] DirList = new System.IO.DirectoryInfo(FullPathDBBefoureBackName).GetDirectories();
+                string Token = UserModule.DeleteToken;
                 foreach(System.IO.DirectoryInfo di in DirList)
                 {
                     System.IO.FileInfo[] FileList = new System.IO.DirectoryInfo(di.FullName).GetFiles();
@@ -41,7 +42,7 @@ namespace telrevex
                 {
                     sb.AppendFormat("<a href=\"uploads/{0}/{1}\" target=\"_blank\"><img src=\"skins/{2}/images/icon_file.gif\" /> <b>{3}</b></a> |",di.Name, fi.Name, Cache["blogSkin"].ToString(), fi.Name);
                     sb.AppendFormat("{0} Kb |", fi.Length / 1024);
-                    sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}\\{1}&token={2}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(di.Name), Server.UrlEncode(fi.Name), UserModule.DeleteToken);
+                    sb.AppendFormat("<a href=\"?in=Attachment&act=Delete&file={0}\\{1}&token={2}\" onclick=\"return confirm('你确认删除此文件??')\">删除</a><br />", Server.UrlEncode(di.Name), Server.UrlEncode(fi.Name), Token);
                 }
                 }
                 ltl_Attachment.Text = sb.ToString();
@@ -58,20 +59,22 @@ namespace telrevex
         {
             try
             {
-                string Act = Request.QueryString["act"];
+                //只有带本次登录防伪令牌的链接才删除，别的网站引来的请求什么也不删
+                string Act = Request.QueryString["token"] == UserModule.DeleteToken ? Request.QueryString["act"] : null;
                 string FileName = Request.QueryString["file"];
                 string FullPathDBBefoureBackName = Server.MapPath("uploads/");
-                if (Act == "Delete" && Request.QueryString["token"] == UserModule.DeleteToken)
+                string BackUrl = HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString());
+                if (Act == "Delete")
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Delete(FullPathFile);
-                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件删除成功!');window.location='" + BackUrl + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('附件不存在!');window.location='" + BackUrl + "'</script>");
                     }
                 }
             }

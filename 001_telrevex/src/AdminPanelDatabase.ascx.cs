@@ -121,12 +121,13 @@ namespace telrevex
                 string FullPathDBBefoureBackName = Server.MapPath("dbback/");
                 System.IO.DirectoryInfo DBFile = new System.IO.DirectoryInfo(FullPathDBBefoureBackName);
                 System.IO.FileInfo[] DBList = DBFile.GetFiles();
+                string Token = UserModule.DeleteToken;
                 foreach (System.IO.FileInfo fi in DBList)
                 {
                     sb.AppendFormat("<a href=\"dbback/{0}\"><img src=\"skins/{1}/images/icon_file.gif\" /> <b>{2}</b></a> |", fi.Name, Cache["blogSkin"].ToString(), fi.Name);
                     sb.AppendFormat("{0} Kb |", fi.Length / 1024);
-                    sb.AppendFormat("<a href=\"?in=Database&act=Restore&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_restore + "')\">" + lan.T_restore + "</a> |", fi.Name, UserModule.DeleteToken);
-                    sb.AppendFormat("<a href=\"?in=Database&act=Delete&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_delete_file + "')\">" + lan.T_delete + "</a><br />", fi.Name, UserModule.DeleteToken);
+                    sb.AppendFormat("<a href=\"?in=Database&act=Restore&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_restore + "')\">" + lan.T_restore + "</a> |", fi.Name, Token);
+                    sb.AppendFormat("<a href=\"?in=Database&act=Delete&file={0}&token={1}\" onclick=\"return confirm('" + lan.T_confirm_delete_file + "')\">" + lan.T_delete + "</a><br />", fi.Name, Token);
                 }
                 ltl_DbBack.Text = sb.ToString();
             }
@@ -142,34 +143,36 @@ namespace telrevex
         {
             try
             {
-                string Act = Request.QueryString["act"];
+                //只有带本次登录防伪令牌的链接才操作，别的网站引来的请求什么也不做
+                string Act = Request.QueryString["token"] == UserModule.DeleteToken ? Request.QueryString["act"] : null;
                 string FileName = Request.QueryString["file"];
                 string FullPathDBName = Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
                 string FullPathDBBefoureBackName = Server.MapPath("dbback/");
-                if (Act == "Restore" && Request.QueryString["token"] == UserModule.DeleteToken)
+                string BackUrl = HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString());
+                if (Act == "Restore")
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Copy(FullPathFile, FullPathDBName, true);
-                        Response.Write("<script language='javascript'>alert('数据库备份文件恢复成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件恢复成功!');window.location='" + BackUrl + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + BackUrl + "'</script>");
                     }
                 }
-                if (Act == "Delete" && Request.QueryString["token"] == UserModule.DeleteToken)
+                if (Act == "Delete")
                 {
                     string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Delete(FullPathFile);
-                        Response.Write("<script language='javascript'>alert('数据库备份文件删除成功!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件删除成功!');window.location='" + BackUrl + "'</script>");
                     }
                     else
                     {
-                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Database" : Request.UrlReferrer.ToString()) + "'</script>");
+                        Response.Write("<script language='javascript'>alert('数据库备份文件不存在!');window.location='" + BackUrl + "'</script>");
                     }
                 }
             }

@@ -23,7 +23,7 @@ namespace telrevex
             if (this.Page.IsPostBack)
                 return;
             PagedDataSource pagedDataSource = new PagedDataSource();
-            this.Admin_Opt = this.Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment);
+            this.Admin_Opt = this.Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment).Replace("$token$", UserModule.DeleteToken);
             int num2 = this.Request.QueryString["page"] == null || this.Request.QueryString["page"] == "" ? 1 : int.Parse(this.Request["page"]);
             string text = this.Request.QueryString["q"] == null || this.Request.QueryString["q"] == "" ? "" : this.Request.QueryString["q"];
             if (this.Cache["Page_Comment"] != null && text == "")
@@ -72,7 +72,7 @@ namespace telrevex
 
         protected string Get_Admin_Opt(string log_id, string comm_id)
         {
-            return UserModule.UserName != null ? this.Admin_Opt.Replace("$comm_id$", comm_id).Replace("$token$", UserModule.DeleteToken).Replace("$log_id$", log_id).Replace("$blogSkin$", this.Cache["blogSkin"].ToString()) : "";
+            return UserModule.UserName != null ? this.Admin_Opt.Replace("$comm_id$", comm_id).Replace("$log_id$", log_id).Replace("$blogSkin$", this.Cache["blogSkin"].ToString()) : "";
         }
     }
 }

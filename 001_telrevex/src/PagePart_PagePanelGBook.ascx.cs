@@ -43,7 +43,8 @@ namespace telrevex
 				
 				Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit)
 					.Replace("$T_delete$", lan.T_delete)
-					.Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_article);
+					.Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_article)
+					.Replace("$token$", UserModule.DeleteToken);
 				btn_Save.Text = lan.T_post;
 
 				int pageNum;
@@ -188,7 +189,7 @@ namespace telrevex
 		{
 			if (UserModule.UserName != null)
 			{
-				return Admin_Opt.Replace("$gb_id$", gb_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+				return Admin_Opt.Replace("$gb_id$", gb_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
 			}
 			else
 			{

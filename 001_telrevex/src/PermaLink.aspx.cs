@@ -32,7 +32,7 @@ namespace telrevex
                 btn_Save.Text = lan.T_post;
 
                 int id = int.Parse(Request.QueryString["id"]);
-                Admin_Opt = Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment).Replace("$log_id$", id.ToString());
+                Admin_Opt = Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment).Replace("$log_id$", id.ToString()).Replace("$token$", UserModule.DeleteToken);
                 // 文章阅读计数 +1
                 dh.ExecuteSqlSentence("UPDATE blog_Article SET log_viewCount = log_viewCount + 1 WHERE log_id = " + id);
                 Admin_Opt = Admin_Opt.Replace("$log_id$",id.ToString());
@@ -188,7 +188,7 @@ namespace telrevex
         protected string Get_Admin_Opt(string comm_id)
         {
             if (UserModule.UserName != null)
-                return Admin_Opt.Replace("$comm_id$", comm_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$comm_id$", comm_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             else
                 return "";
         }

@@ -21,7 +21,7 @@ namespace telrevex
 
             //读取语言文件
 
-            Admin_Opt = Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_trackback$", lan.T_confirm_delete_trackback);
+            Admin_Opt = Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_trackback$", lan.T_confirm_delete_trackback).Replace("$token$", UserModule.DeleteToken);
 
             string act = Request.QueryString["act"];
 
@@ -134,7 +134,7 @@ namespace telrevex
             //管理员的删除链接
             if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$tb_id$", tb_id).Replace("$token$", UserModule.DeleteToken).Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$tb_id$", tb_id).Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {

@@ -51,7 +51,7 @@ namespace telrevex
                 string strPage_Navigate = "";
                 PagedDataSource pds = new PagedDataSource();
 
-                Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_article$", lan.T_confirm_delete_article);
+                Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_article$", lan.T_confirm_delete_article).Replace("$token$", UserModule.DeleteToken);
 
                 int pageNumber;
                 if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")
@@ -208,7 +208,7 @@ namespace telrevex
         {
             if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$log_id$", log_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {
@@ -255,7 +255,7 @@ namespace telrevex
                 string strPage_Navigate = "";
                 PagedDataSource pds = new PagedDataSource();
 
-                Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_article$", lan.T_confirm_delete_article);
+                Admin_Opt = Admin_Opt.Replace("$T_edit$", lan.T_edit).Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_article$", lan.T_confirm_delete_article).Replace("$token$", UserModule.DeleteToken);
 
                 int pageNumber;
                 if (Request.QueryString["page"] != null && Request.QueryString["page"] != "")
@@ -412,7 +412,7 @@ namespace telrevex
         {
             if (UserModule.UserName != null)
             {
-                return Admin_Opt.Replace("$log_id$", log_id).Replace("$token$", UserModule.DeleteToken).Replace("$blogSkin$", Cache["blogSkin"].ToString());
+                return Admin_Opt.Replace("$log_id$", log_id).Replace("$blogSkin$", Cache["blogSkin"].ToString());
             }
             else
             {
