@@ -38,7 +38,7 @@ namespace telrevex
             this.btn_Submit.Attributes.Add("OnClick", "return CheckInputForm();");
             this.btn_Reset.Attributes.Add("OnClick", "this.form.reset();return false;");
             this.btn_Cancel.Attributes.Add("OnClick", "window.history.back();return false;");
-            this.ViewState.Add("ReUrl", (object)this.Request.UrlReferrer);
+            this.ViewState.Add("ReUrl", this.Request.UrlReferrer);
             this.BlogInfo_Init();
         }
 
@@ -46,60 +46,58 @@ namespace telrevex
         {
             try
             {
-                string str1 = "";
-                string str2 = "";
-                string text1 = this.ddl_log_catid.SelectedValue;
-                string text2 = this.txt_log_title.Text;
-                string text3 = UserModule.UserName;
-                string text4 = this.txt_log_trackbackurl.Text;
-                string text5 = this.fckMessage.Value;
-                byte num1 = byte.Parse(this.ddl_log_mode.SelectedValue);
+                string ErrMessage = "";
+                string MsgBoxMessage = "";
+                string log_catID = this.ddl_log_catid.SelectedValue;
+                string log_title = this.txt_log_title.Text;
+                string log_author = UserModule.UserName;
+                string log_trackbackURL = this.txt_log_trackbackurl.Text;
+                string log_content = this.fckMessage.Value;
+                byte log_mode = byte.Parse(this.ddl_log_mode.SelectedValue);
                 string userHostAddress = this.Request.UserHostAddress;
-                num1 = byte.Parse(this.ddl_log_mode.SelectedValue);
-                int num3 = this.Request.QueryString["id"] == null || this.Request.QueryString["id"] == "" ? 0 : int.Parse(this.Request.QueryString["id"]);
-                byte num4 = !this.chk_log_locked.Checked ? (byte)0 : (byte)1;
-                byte num5 = !this.chk_log_selected.Checked ? (byte)0 : (byte)1;
+                int id = this.Request.QueryString["id"] == null || this.Request.QueryString["id"] == "" ? 0 : int.Parse(this.Request.QueryString["id"]);
+                byte log_locked = !this.chk_log_locked.Checked ? (byte)0 : (byte)1;
+                byte log_selected = !this.chk_log_selected.Checked ? (byte)0 : (byte)1;
                 string dateString = this.txt_log_postTime.Text.Trim() == "" ? DateTime.Now.ToString() : this.txt_log_postTime.Text;
-                if (text2.Trim() == "")
-                    str1 = str1 + string.Format("<li>{0}</li>", (object)lan.T_title_invalid);
-                if (text5.Trim() == "")
-                    str1 += string.Format("<li>{0}</li>", (object)lan.T_content_blank);
-                if (str1 != "")
+                if (log_title.Trim() == "")
+                    ErrMessage = ErrMessage + string.Format("<li>{0}</li>", lan.T_title_invalid);
+                if (log_content.Trim() == "")
+                    ErrMessage += string.Format("<li>{0}</li>", lan.T_content_blank);
+                if (ErrMessage != "")
                 {
-                    string str3 = string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str1;
-                    this.Session["ErrMessage"] = (object)str3;
-                    this.Session["ErrCategory"] = (object)lan.T_new_article;
+                    this.Session["ErrMessage"] = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
+                    this.Session["ErrCategory"] = lan.T_new_article;
                     this.Response.Redirect("BlogEdit.aspx?act=ErrMsg", false);
                 }
                 else
                 {
                     var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                     dataHandle.TargetTableName = "blog_Article";
-                    dataHandle.DbParameterAdd("log_catID", text1, OleDbType.Integer);
-                    dataHandle.DbParameterAdd("log_title", text2, OleDbType.VarChar);
-                    dataHandle.DbParameterAdd("log_author", text3, OleDbType.VarChar);
-                    dataHandle.DbParameterAdd("log_trackbackURL", text4, OleDbType.VarChar);
-                    dataHandle.DbParameterAdd("log_content", text5, OleDbType.LongVarChar);
-                    dataHandle.DbParameterAdd("log_mode", num1.ToString(), OleDbType.TinyInt);
-                    dataHandle.DbParameterAdd("log_locked", num4.ToString(), OleDbType.TinyInt);
-                    dataHandle.DbParameterAdd("log_selected", num5.ToString(), OleDbType.TinyInt);
+                    dataHandle.DbParameterAdd("log_catID", log_catID, OleDbType.Integer);
+                    dataHandle.DbParameterAdd("log_title", log_title, OleDbType.VarChar);
+                    dataHandle.DbParameterAdd("log_author", log_author, OleDbType.VarChar);
+                    dataHandle.DbParameterAdd("log_trackbackURL", log_trackbackURL, OleDbType.VarChar);
+                    dataHandle.DbParameterAdd("log_content", log_content, OleDbType.LongVarChar);
+                    dataHandle.DbParameterAdd("log_mode", log_mode.ToString(), OleDbType.TinyInt);
+                    dataHandle.DbParameterAdd("log_locked", log_locked.ToString(), OleDbType.TinyInt);
+                    dataHandle.DbParameterAdd("log_selected", log_selected.ToString(), OleDbType.TinyInt);
                     dataHandle.DbParameterAdd("log_postTime", dateString, OleDbType.Date);
                     dataHandle.DbParameterAdd("log_ip", userHostAddress, OleDbType.VarChar);
-                    this.blog_Category_Update(num3, text1);
-                    if (num3 > 0)
+                    this.blog_Category_Update(id, log_catID);
+                    if (id > 0)
                     {
-                        dataHandle.DbConditionAdd("log_id", num3.ToString(), OleDbType.BigInt);
-                        int num6 = (int)dataHandle.ExecuteUpdate();
+                        dataHandle.DbConditionAdd("log_id", id.ToString(), OleDbType.BigInt);
+                        dataHandle.ExecuteUpdate();
                     }
                     else
                     {
-                        int num6 = (int)dataHandle.ExecuteInsert();
+                        dataHandle.ExecuteInsert();
                     }
-                    if (num3 == 0)
+                    if (id == 0)
                     {
-                        this.Session["MsgBoxUrl"] = (object)"Default.aspx";
-                        str2 = lan.T_save_done;
-                        if (text4.Trim() != "")
+                        this.Session["MsgBoxUrl"] = "Default.aspx";
+                        MsgBoxMessage = lan.T_save_done;
+                        if (log_trackbackURL.Trim() != "")
                         {
                             var charsClass = new CharsClass();
                             var trackbackClass = new Trackback_Class();
@@ -108,30 +106,29 @@ namespace telrevex
                             dataHandle.DbSelectRecordCount = 1;
                             dataHandle.DbSelectRecordFields = "log_id";
                             dataHandle.DbSelectArrayFields = "log_id DESC";
-                            dataHandle.DbConditionAdd("log_title", text2, OleDbType.VarWChar);
-                            string fieldValue = dataHandle.ExecuteField();
-                            string text6 = charsClass.Text_Remove_WebTag(text5);
-                            string text7 = charsClass.Text_Substring(text6, 248);
-                            trackbackClass.SendPing(text4, this.Cache["baseURL"].ToString() + "PermaLink.aspx?id=" + fieldValue, this.Cache["blogWebMaster"].ToString(), text2, text7);
-                            str2 = str2 + "<br/>" + lan.T_trackback_update_done;
+                            dataHandle.DbConditionAdd("log_title", log_title, OleDbType.VarWChar);
+                            string log_id = dataHandle.ExecuteField();
+                            string text = charsClass.Text_Remove_WebTag(log_content);
+                            string excerpt = charsClass.Text_Substring(text, 248);
+                            trackbackClass.SendPing(log_trackbackURL, this.Cache["baseURL"].ToString() + "PermaLink.aspx?id=" + log_id, this.Cache["blogWebMaster"].ToString(), log_title, excerpt);
+                            MsgBoxMessage = MsgBoxMessage + "<br/>" + lan.T_trackback_update_done;
                         }
                     }
                     else
                     {
-                        this.Session["MsgBoxUrl"] = (object)(this.ViewState["ReUrl"] ?? "Default.aspx").ToString();
-                        str2 = lan.T_update_done;
+                        this.Session["MsgBoxUrl"] = (this.ViewState["ReUrl"] ?? "Default.aspx").ToString();
+                        MsgBoxMessage = lan.T_update_done;
                     }
-                    var blogDefaultLayout = new BlogDefaultLayout();
-                    blogDefaultLayout.PageCacheClear("Page");
+                    new BlogDefaultLayout().PageCacheClear("Page");
                     dataHandle.Close();
-                    this.Session["MsgBoxMessage"] = (object)str2;
+                    this.Session["MsgBoxMessage"] = MsgBoxMessage;
                     this.Response.Redirect("BlogEdit.aspx?act=MsgBox", false);
                 }
             }
             catch (Exception ex)
             {
-                this.Session["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)ex.ToString());
-                this.Session["ErrCategory"] = (object)lan.T_new_article;
+                this.Session["ErrMessage"] = string.Format("<li>{0}</li>", ex.ToString());
+                this.Session["ErrCategory"] = lan.T_new_article;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
         }
@@ -143,16 +140,16 @@ namespace telrevex
                 var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                 dataHandle.TargetTableName = "blog_Category";
                 dataHandle.DbSelectArrayFields = "cat_order";
-                this.ddl_log_catid.DataSource = (object)dataHandle.ExecuteDataSet().Tables[0].DefaultView;
+                this.ddl_log_catid.DataSource = dataHandle.ExecuteDataSet().Tables[0].DefaultView;
                 this.ddl_log_catid.DataTextField = "cat_name";
                 this.ddl_log_catid.DataValueField = "cat_id";
                 this.ddl_log_catid.DataBind();
                 if (this.Request.QueryString["id"] != null && this.Request.QueryString["id"] != "")
                 {
-                    int num = int.Parse(this.Request.QueryString["id"]);
+                    int id = int.Parse(this.Request.QueryString["id"]);
                     dataHandle.Reset();
                     dataHandle.TargetTableName = "blog_Article";
-                    dataHandle.DbConditionAdd("log_id", num.ToString(), OleDbType.BigInt);
+                    dataHandle.DbConditionAdd("log_id", id.ToString(), OleDbType.BigInt);
                     OleDbDataReader oleDbDataReader = dataHandle.ExecuteReader();
                     while (oleDbDataReader.Read())
                     {
@@ -161,11 +158,11 @@ namespace telrevex
                         this.txt_log_trackbackurl.Text = oleDbDataReader["log_trackbackURL"].ToString();
                         this.fckMessage.Value = oleDbDataReader["log_content"].ToString();
                         this.ddl_log_mode.SelectedValue = oleDbDataReader["log_mode"].ToString();
-                        if ((byte)oleDbDataReader["log_locked"] == (byte)1)
+                        if ((byte)oleDbDataReader["log_locked"] == 1)
                             this.chk_log_locked.Checked = true;
                         else
                             this.chk_log_locked.Checked = false;
-                        if ((byte)oleDbDataReader["log_selected"] == (byte)1)
+                        if ((byte)oleDbDataReader["log_selected"] == 1)
                             this.chk_log_selected.Checked = true;
                         else
                             this.chk_log_selected.Checked = false;
@@ -191,14 +188,14 @@ namespace telrevex
                 dataHandle.TargetTableName = "blog_Category";
                 dataHandle.DbParameterAdd("cat_artCount", "cat_artCount - 1");
                 dataHandle.DbConditionAdd("cat_id", "(SELECT log_catID FROM blog_Article WHERE log_id = " + log_id.ToString() + ")");
-                int num = (int)dataHandle.ExecuteUpdate();
+                dataHandle.ExecuteUpdate();
             }
 
             dataHandle.Reset();
             dataHandle.TargetTableName = "blog_Category";
             dataHandle.DbParameterAdd("cat_artCount", "cat_artCount + 1");
             dataHandle.DbConditionAdd("cat_id", log_catID, OleDbType.Integer);
-            int num1 = (int)dataHandle.ExecuteUpdate();
+            dataHandle.ExecuteUpdate();
             dataHandle.Close();
         }
     }

@@ -24,11 +24,11 @@ namespace telrevex
                 return;
             PagedDataSource pagedDataSource = new PagedDataSource();
             this.Admin_Opt = this.Admin_Opt.Replace("$T_delete$", lan.T_delete).Replace("$T_confirm_delete_comment$", lan.T_confirm_delete_comment).Replace("$token$", UserModule.DeleteToken);
-            int num2 = this.Request.QueryString["page"] == null || this.Request.QueryString["page"] == "" ? 1 : int.Parse(this.Request["page"]);
-            string text = this.Request.QueryString["q"] == null || this.Request.QueryString["q"] == "" ? "" : this.Request.QueryString["q"];
-            if (this.Cache["Page_Comment"] != null && text == "")
+            int pageNum = this.Request.QueryString["page"] == null || this.Request.QueryString["page"] == "" ? 1 : int.Parse(this.Request["page"]);
+            string Request_q = this.Request.QueryString["q"] == null || this.Request.QueryString["q"] == "" ? "" : this.Request.QueryString["q"];
+            if (this.Cache["Page_Comment"] != null && Request_q == "")
             {
-                pagedDataSource.DataSource = (IEnumerable)((DataSet)this.Cache["Page_Comment"]).Tables[0].DefaultView;
+                pagedDataSource.DataSource = ((DataSet)this.Cache["Page_Comment"]).Tables[0].DefaultView;
             }
             else
             {
@@ -36,38 +36,38 @@ namespace telrevex
                 dataHandle.TargetTableName = "blog_Article, blog_Comment";
                 dataHandle.DbSelectRecordFields = "blog_Article.log_id, log_title, comm_id, comm_author, comm_Email, comm_postTime, comm_content, comm_editmark";
                 dataHandle.DbSelectArrayFields = "comm_postTime DESC";
-                if (text == "")
+                if (Request_q == "")
                 {
                     dataHandle.DbConditionAdd("blog_Article.log_id", "blog_Comment.log_id");
                 }
                 else
                 {
                     dataHandle.DbConditionAdd("blog_Article.log_id", "blog_Comment.log_id");
-                    dataHandle.DbConditionAdd("comm_content LIKE '%" + text.Replace("'", "''") + "%'", "");
+                    dataHandle.DbConditionAdd("comm_content LIKE '%" + Request_q.Replace("'", "''") + "%'", "");
                 }
 
                 DataSet dataSet = dataHandle.ExecuteDataSet();
-                pagedDataSource.DataSource = (IEnumerable)dataSet.Tables[0].DefaultView;
-                if (text == "")
-                    this.Cache.Insert("Page_Comment", (object)dataSet, (CacheDependency)null, DateTime.Now.AddMinutes(30.0), TimeSpan.Zero);
+                pagedDataSource.DataSource = dataSet.Tables[0].DefaultView;
+                if (Request_q == "")
+                    this.Cache.Insert("Page_Comment", dataSet, null, DateTime.Now.AddMinutes(30), TimeSpan.Zero);
                 dataSet.Dispose();
                 dataHandle.Close();
             }
 
             pagedDataSource.AllowPaging = true;
-            pagedDataSource.PageSize = (int)(short)this.Cache["listEntryPerPage"];
-            if (num2 < 1)
-                num2 = 1;
-            pagedDataSource.CurrentPageIndex = num2 - 1;
-            this.rptComment.DataSource = (object)pagedDataSource;
+            pagedDataSource.PageSize = (short)this.Cache["listEntryPerPage"];
+            if (pageNum < 1)
+                pageNum = 1;
+            pagedDataSource.CurrentPageIndex = pageNum - 1;
+            this.rptComment.DataSource = pagedDataSource;
             this.rptComment.DataBind();
-            string str2;
-            if (text == "")
-                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment");
+            string Page_Navigate;
+            if (Request_q == "")
+                Page_Navigate = this.WebR.Page_Navigate(pagedDataSource.PageCount, pageNum, "&act=Comment");
             else
-                str2 = this.WebR.Page_Navigate(pagedDataSource.PageCount, num2, "&act=Comment&q=" + HttpUtility.UrlEncode(text));
-            this.ltl_Page_Head_Navigate.Text = str2;
-            this.ltl_Page_Foot_Navigate.Text = str2;
+                Page_Navigate = this.WebR.Page_Navigate(pagedDataSource.PageCount, pageNum, "&act=Comment&q=" + HttpUtility.UrlEncode(Request_q));
+            this.ltl_Page_Head_Navigate.Text = Page_Navigate;
+            this.ltl_Page_Foot_Navigate.Text = Page_Navigate;
         }
 
         protected string Get_Admin_Opt(string log_id, string comm_id)

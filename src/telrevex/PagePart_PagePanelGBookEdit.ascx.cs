@@ -29,40 +29,39 @@ namespace telrevex
             var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
             dataHandle.TargetTableName = "blog_Smilies";
             dataHandle.DbSelectArrayFields = "sm_id";
-            this.rpt_Smilies.DataSource = (object)dataHandle.ExecuteDataSet().Tables[0].DefaultView;
+            this.rpt_Smilies.DataSource = dataHandle.ExecuteDataSet().Tables[0].DefaultView;
             this.rpt_Smilies.DataBind();
             dataHandle.Close();
-            this.ViewState.Add("ReUrl", (object)this.Request.UrlReferrer);
+            this.ViewState.Add("ReUrl", this.Request.UrlReferrer);
         }
 
         protected void btn_Save_Click(object sender, EventArgs e)
         {
-            string str = "";
-            int int32 = int.Parse(this.Request.QueryString["id"]);
-            string text1 = this.message.Value;
-            string text2 = this.txt_CheckCode.Text;
-            if (text1.Trim() == "")
-                str += string.Format("<li>{0}</li>", (object)lan.T_content_blank);
-            if (text2 != (string)this.Session["CheckCode_msg"])
-                str += string.Format("<li>{0}</li>", (object)lan.T_scode_invalid);
-            if (str != "")
+            string ErrMessage = "";
+            int gb_id = int.Parse(this.Request.QueryString["id"]);
+            string gb_reply = this.message.Value;
+            string CheckCode = this.txt_CheckCode.Text;
+            if (gb_reply.Trim() == "")
+                ErrMessage += string.Format("<li>{0}</li>", lan.T_content_blank);
+            if (CheckCode != (string)this.Session["CheckCode_msg"])
+                ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+            if (ErrMessage != "")
             {
-                this.Session["ErrMessage"] = (object)(string.Format("<li>{0}</li>", (object)lan.T_form_incomplete) + str);
-                this.Session["ErrCategory"] = (object)lan.T_login_error;
+                this.Session["ErrMessage"] = string.Format("<li>{0}</li>", lan.T_form_incomplete) + ErrMessage;
+                this.Session["ErrCategory"] = lan.T_login_error;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             else
             {
                 var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                 dataHandle.TargetTableName = "GuestBook";
-                dataHandle.DbParameterAdd("gb_reply", text1, OleDbType.LongVarChar);
+                dataHandle.DbParameterAdd("gb_reply", gb_reply, OleDbType.LongVarChar);
                 dataHandle.DbParameterAdd("gb_replyUsername", UserModule.UserName, OleDbType.VarChar);
                 dataHandle.DbParameterAdd("gb_replyTime", "NOW()");
-                dataHandle.DbConditionAdd("gb_id", int32.ToString(), OleDbType.BigInt);
-                int num = (int)dataHandle.ExecuteUpdate();
+                dataHandle.DbConditionAdd("gb_id", gb_id.ToString(), OleDbType.BigInt);
+                dataHandle.ExecuteUpdate();
                 dataHandle.Close();
-                var blogDefaultLayout = new BlogDefaultLayout();
-                blogDefaultLayout.PageCacheClear("Page");
+                new BlogDefaultLayout().PageCacheClear("Page");
                 this.Response.Redirect((this.ViewState["ReUrl"] ?? "Default.aspx").ToString());
             }
         }
@@ -71,15 +70,15 @@ namespace telrevex
         {
             if (this.Request.QueryString["id"] == null)
             {
-                this.Session["ErrMessage"] = (object)string.Format("<li>{0}</li>", (object)lan.T_no_entry);
-                this.Session["ErrCategory"] = (object)lan.T_guestbook;
+                this.Session["ErrMessage"] = string.Format("<li>{0}</li>", lan.T_no_entry);
+                this.Session["ErrCategory"] = lan.T_guestbook;
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
-            int num = int.Parse(this.Request.QueryString["id"]);
+            int gb_id = int.Parse(this.Request.QueryString["id"]);
             var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
             dataHandle.TargetTableName = "GuestBook";
             dataHandle.DbSelectRecordFields = "gb_content, gb_reply";
-            dataHandle.DbConditionAdd("gb_id", num.ToString(), OleDbType.BigInt);
+            dataHandle.DbConditionAdd("gb_id", gb_id.ToString(), OleDbType.BigInt);
             OleDbDataReader oleDbDataReader = dataHandle.ExecuteReader();
             while (oleDbDataReader.Read())
             {

@@ -15,19 +15,19 @@ namespace telrevex
             {
                 var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                 dataHandle.TargetTableName = "blog_Article";
-                dataHandle.DbSelectRecordCount = (int)(short)this.Page.Cache["recentArticleList"];
+                dataHandle.DbSelectRecordCount = (short)this.Page.Cache["recentArticleList"];
                 dataHandle.DbSelectRecordFields = "log_id, log_title";
                 dataHandle.DbSelectArrayFields = "log_postTime DESC";
                 DataSet dataSet = dataHandle.ExecuteDataSet();
-                this.Cache.Insert("Page_NewArticle", (object)dataSet);
-                this.rptList.DataSource = (object)dataSet.Tables[0].DefaultView;
+                this.Cache.Insert("Page_NewArticle", dataSet);
+                this.rptList.DataSource = dataSet.Tables[0].DefaultView;
                 this.rptList.DataBind();
                 dataSet.Dispose();
                 dataHandle.Close();
             }
             else
             {
-                this.rptList.DataSource = (object)((DataSet)this.Cache["Page_NewArticle"]).Tables[0].DefaultView;
+                this.rptList.DataSource = ((DataSet)this.Cache["Page_NewArticle"]).Tables[0].DefaultView;
                 this.rptList.DataBind();
             }
         }

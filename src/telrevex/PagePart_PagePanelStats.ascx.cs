@@ -16,41 +16,35 @@ namespace telrevex
         protected void Page_Load(object sender, System.EventArgs e)
         {
             var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
-            int recordCount;
-            string str1;
-            int recordCount1;
-            string str2;
-            int recordCount2;
-            string str3;
+            string logCount;
+            string commentCount;
+            string trackbackCount;
             if (this.Cache["Page_Stats"] == null)
             {
                 dataHandle.TargetTableName = "blog_Article";
                 dataHandle.DbSelectRecordFields = "VCount";
-                recordCount = dataHandle.ExecuteRecordCount();
-                str1 = recordCount.ToString();
+                logCount = dataHandle.ExecuteRecordCount().ToString();
                 dataHandle.Reset();
                 dataHandle.TargetTableName = "blog_Comment";
                 dataHandle.DbSelectRecordFields = "VCount";
-                recordCount1 = dataHandle.ExecuteRecordCount();
-                str2 = recordCount1.ToString();
+                commentCount = dataHandle.ExecuteRecordCount().ToString();
                 dataHandle.Reset();
                 dataHandle.TargetTableName = "blog_Trackback";
                 dataHandle.DbSelectRecordFields = "VCount";
-                recordCount2 = dataHandle.ExecuteRecordCount();
-                str3 = recordCount2.ToString();
-                this.Cache.Insert("Page_Stats", (object)(str1 + "|" + str2 + "|" + str3));
+                trackbackCount = dataHandle.ExecuteRecordCount().ToString();
+                this.Cache.Insert("Page_Stats", logCount + "|" + commentCount + "|" + trackbackCount);
             }
             else
             {
                 string[] strArray = this.Cache["Page_Stats"].ToString().Split('|');
-                str1 = strArray[0];
-                str2 = strArray[1];
-                str3 = strArray[2];
+                logCount = strArray[0];
+                commentCount = strArray[1];
+                trackbackCount = strArray[2];
             }
 
-            this.ltl_Log.Text = str1;
-            this.ltl_Comment.Text = str2;
-            this.ltl_TrackBacks.Text = str3;
+            this.ltl_Log.Text = logCount;
+            this.ltl_Comment.Text = commentCount;
+            this.ltl_TrackBacks.Text = trackbackCount;
             dataHandle.Reset();
             dataHandle.TargetTableName = "blog_VisitorCount";
             dataHandle.DbSelectRecordFields = "vr_count";

@@ -26,68 +26,66 @@ namespace telrevex
                 return;
             this.btn_Save_Change.Text = lan.T_save_change;
             this.ltl_UserName.Text = UserModule.UserName;
-            ListItem listItem1 = new ListItem(lan.T_gender0, "0");
-            listItem1.Selected = true;
-            this.rbtnl_Gender.Items.Add(listItem1);
-            ListItem listItem2 = new ListItem(lan.T_gender1, "1");
-            this.rbtnl_Gender.Items.Add(listItem2);
-            ListItem listItem3 = new ListItem(lan.T_gender2, "2");
-            this.rbtnl_Gender.Items.Add(listItem3);
+            ListItem listItem = new ListItem(lan.T_gender0, "0");
+            listItem.Selected = true;
+            this.rbtnl_Gender.Items.Add(listItem);
+            this.rbtnl_Gender.Items.Add(new ListItem(lan.T_gender1, "1"));
+            this.rbtnl_Gender.Items.Add(new ListItem(lan.T_gender2, "2"));
         }
 
         protected void btn_Save_Change_Click(object sender, EventArgs e)
         {
-            string str1 = "";
-            string str2 = UserModule.UserName;
-            string text1 = this.txt_CheckCode.Text;
-            string text2 = this.txt_Password.Text;
-            string text3 = this.txt_NewPassword.Text;
-            string text4 = this.txt_ReNewPassword.Text;
-            string text5 = this.txt_Email.Text;
-            string text6 = this.txt_HomePage.Text;
-            int int32 = int.Parse(this.ddl_GroupID.SelectedValue);
-            byte num1 = byte.Parse(this.rbtnl_Gender.SelectedValue);
-            byte num2 = !this.chk_HideEmail.Checked ? (byte)0 : (byte)1;
-            if (text2.Trim() == "")
-                str1 += string.Format("<li>{0}</li>", (object)lan.T_password_invalid);
-            if (text1 != (string)this.Session["CheckCode_ue"])
-                str1 += string.Format("<li>{0}</li>", (object)lan.T_scode_invalid);
-            if (text3 != "" && text4 != text3)
-                str1 += string.Format("<li>{0}</li>", (object)lan.T_old_password_invalid);
-            if (str1 != "")
+            string ErrMessage = "";
+            string UserName = UserModule.UserName;
+            string CheckCode = this.txt_CheckCode.Text;
+            string Password = this.txt_Password.Text;
+            string NewPassword = this.txt_NewPassword.Text;
+            string ReNewPassword = this.txt_ReNewPassword.Text;
+            string Email = this.txt_Email.Text;
+            string HomePage = this.txt_HomePage.Text;
+            int GroupID = int.Parse(this.ddl_GroupID.SelectedValue);
+            byte Gender = byte.Parse(this.rbtnl_Gender.SelectedValue);
+            byte HideEmail = !this.chk_HideEmail.Checked ? (byte)0 : (byte)1;
+            if (Password.Trim() == "")
+                ErrMessage += string.Format("<li>{0}</li>", lan.T_password_invalid);
+            if (CheckCode != (string)this.Session["CheckCode_ue"])
+                ErrMessage += string.Format("<li>{0}</li>", lan.T_scode_invalid);
+            if (NewPassword != "" && ReNewPassword != NewPassword)
+                ErrMessage += string.Format("<li>{0}</li>", lan.T_old_password_invalid);
+            if (ErrMessage != "")
             {
-                this.Session["ErrMessage"] = (object)str1;
-                this.Session["ErrCategory"] = (object)"";
+                this.Session["ErrMessage"] = ErrMessage;
+                this.Session["ErrCategory"] = "";
                 this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
             }
             else
             {
-                string str3 = FormsAuthentication.HashPasswordForStoringInConfigFile(text2, "md5").Substring(5, 20).Trim();
-                if (text3 != "")
-                    text3 = FormsAuthentication.HashPasswordForStoringInConfigFile(text3, "md5").Substring(5, 20).Trim();
+                string PasswordHash = FormsAuthentication.HashPasswordForStoringInConfigFile(Password, "md5").Substring(5, 20).Trim();
+                if (NewPassword != "")
+                    NewPassword = FormsAuthentication.HashPasswordForStoringInConfigFile(NewPassword, "md5").Substring(5, 20).Trim();
                 var dataHandle = new DataHandle(this.Application["Bk.DataHandle.OleDb"].ToString());
                 dataHandle.TargetTableName = "blog_User";
-                dataHandle.DbParameterAdd("user_email", text5, System.Data.OleDb.OleDbType.VarChar);
-                dataHandle.DbParameterAdd("user_homepage", text6, System.Data.OleDb.OleDbType.VarChar);
-                dataHandle.DbParameterAdd("user_groupID", int32.ToString(), System.Data.OleDb.OleDbType.Integer);
-                dataHandle.DbParameterAdd("user_gender", num1.ToString(), System.Data.OleDb.OleDbType.TinyInt);
-                dataHandle.DbParameterAdd("user_hideEmail", num2.ToString(), System.Data.OleDb.OleDbType.TinyInt);
-                if (text3 != "")
-                    dataHandle.DbParameterAdd("user_password", text3, System.Data.OleDb.OleDbType.VarChar);
-                dataHandle.DbConditionAdd("user_name", str2, System.Data.OleDb.OleDbType.VarChar);
-                dataHandle.DbConditionAdd("user_password", str3, System.Data.OleDb.OleDbType.VarChar);
-                int num3 = (int)dataHandle.ExecuteUpdate();
+                dataHandle.DbParameterAdd("user_email", Email, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbParameterAdd("user_homepage", HomePage, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbParameterAdd("user_groupID", GroupID.ToString(), System.Data.OleDb.OleDbType.Integer);
+                dataHandle.DbParameterAdd("user_gender", Gender.ToString(), System.Data.OleDb.OleDbType.TinyInt);
+                dataHandle.DbParameterAdd("user_hideEmail", HideEmail.ToString(), System.Data.OleDb.OleDbType.TinyInt);
+                if (NewPassword != "")
+                    dataHandle.DbParameterAdd("user_password", NewPassword, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbConditionAdd("user_name", UserName, System.Data.OleDb.OleDbType.VarChar);
+                dataHandle.DbConditionAdd("user_password", PasswordHash, System.Data.OleDb.OleDbType.VarChar);
+                int UpdatedRows = dataHandle.ExecuteUpdate();
                 dataHandle.Close();
-                if (num3 > 0)
+                if (UpdatedRows > 0)
                 {
-                    this.Session["MsgBoxUrl"] = (object)(this.Request.UrlReferrer ?? this.Request.Url).ToString();
-                    this.Session["MsgBoxMessage"] = (object)lan.T_profile_updated;
+                    this.Session["MsgBoxUrl"] = (this.Request.UrlReferrer ?? this.Request.Url).ToString();
+                    this.Session["MsgBoxMessage"] = lan.T_profile_updated;
                     this.Response.Redirect("BlogEdit.aspx?act=MsgBox");
                 }
                 else
                 {
-                    this.Session["ErrMessage"] = (object)lan.T_login_fail;
-                    this.Session["ErrCategory"] = (object)"";
+                    this.Session["ErrMessage"] = lan.T_login_fail;
+                    this.Session["ErrCategory"] = "";
                     this.Response.Redirect("BlogEdit.aspx?act=ErrMsg");
                 }
             }
