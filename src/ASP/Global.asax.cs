@@ -18,7 +18,7 @@ namespace ASP
             Application["ConnectionString_Access"] = "Provider=Microsoft.Jet.OLEDB.4.0;Password=;User ID=admin;Data Source=" + Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
             Application["Bk.DataHandle.OleDb"] = Server.MapPath(ConfigurationManager.ConnectionStrings["ConnectionString_Access"].ConnectionString);
             Application["Prirolor.DataHandle.OleDb"] = Server.MapPath(ConfigurationManager.ConnectionStrings["Prirolor.DataHandle.OleDb"].ConnectionString);
-            BlogDefaultLayout blogDefaultLayout1=new BlogDefaultLayout();
+            new BlogDefaultLayout();
         }
 
         void Application_End(object sender, EventArgs e)

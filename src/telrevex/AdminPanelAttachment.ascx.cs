@@ -31,8 +31,8 @@ namespace telrevex
             System.Text.StringBuilder sb = new System.Text.StringBuilder("");
             try
             {
-                string FullPathDBBefoureBackName = Server.MapPath("uploads/");
-                System.IO.DirectoryInfo[] DirList = new System.IO.DirectoryInfo(FullPathDBBefoureBackName).GetDirectories();
+                string FullPathUploads = Server.MapPath("uploads/");
+                System.IO.DirectoryInfo[] DirList = new System.IO.DirectoryInfo(FullPathUploads).GetDirectories();
                 string Token = UserModule.DeleteToken;
                 foreach(System.IO.DirectoryInfo di in DirList)
                 {
@@ -62,11 +62,11 @@ namespace telrevex
                 //只有带本次登录防伪令牌的链接才删除，别的网站引来的请求什么也不删
                 string Act = Request.QueryString["token"] == UserModule.DeleteToken ? Request.QueryString["act"] : null;
                 string FileName = Request.QueryString["file"];
-                string FullPathDBBefoureBackName = Server.MapPath("uploads/");
+                string FullPathUploads = Server.MapPath("uploads/");
                 string BackUrl = HttpUtility.JavaScriptStringEncode(Request.UrlReferrer == null ? "?in=Attachment" : Request.UrlReferrer.ToString());
                 if (Act == "Delete")
                 {
-                    string FullPathFile = PathInFolder(FullPathDBBefoureBackName, FileName);
+                    string FullPathFile = PathInFolder(FullPathUploads, FileName);
                     if (FullPathFile != null && System.IO.File.Exists(FullPathFile))
                     {
                         System.IO.File.Delete(FullPathFile);

@@ -13,7 +13,7 @@ namespace telrevex
             {
                 case "UserEdit":
                     UserModule.User_State_Check();
-                    Control UserEdit = (Control)Page.LoadControl("PagePart/PagePanelUserInfo.ascx");
+                    Control UserEdit = Page.LoadControl("PagePart/PagePanelUserInfo.ascx");
                     UserEdit.ID = "UserEdit";
                     phContent.Controls.Add(UserEdit);
                     return;
@@ -21,13 +21,13 @@ namespace telrevex
                     UserLoginOut();
                     return;
                 case "Comment":
-                    Control Comment = (Control)Page.LoadControl("PagePart/PagePanelComment.ascx");
+                    Control Comment = Page.LoadControl("PagePart/PagePanelComment.ascx");
                     Comment.ID = "Comment";
                     phContent.EnableViewState = false;
                     phContent.Controls.Add(Comment);
                     return;
                 case "Gb":
-                    Control GBook = (Control)Page.LoadControl("PagePart/PagePanelGBook.ascx");
+                    Control GBook = Page.LoadControl("PagePart/PagePanelGBook.ascx");
                     GBook.ID = "GBook";
                     phContent.EnableViewState = false;
                     phContent.Controls.Add(GBook);
@@ -66,7 +66,7 @@ namespace telrevex
                 }
                 Response.Cookies.Add(cookie);
             }
-            Control TempControl = (Control)Page.LoadControl(SelectUri);
+            Control TempControl = Page.LoadControl(SelectUri);
             TempControl.ID = "Default";
             phContent.EnableViewState = false;
             phContent.Controls.Add(TempControl);

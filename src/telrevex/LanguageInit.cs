@@ -19,7 +19,7 @@ namespace telrevex
             //检查CACHE["Language"]是否存在，如果不存在，读取配置文件和数据库,并重新写入CACHE.
             if (HttpContext.Current.Cache["Language"] == null)
             {
-                BlogDefaultLayout blogDefaultLayout1=new BlogDefaultLayout();
+                new BlogDefaultLayout();
             }
             //检查完成后，继续类的内容
             lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString()); //语言接口初始化
@@ -51,7 +51,7 @@ namespace telrevex
             //检查CACHE["Language"]是否存在，如果不存在，读取配置文件和数据库,并重新写入CACHE.
             if (HttpContext.Current.Cache["Language"] == null)
             {
-                BlogDefaultLayout blogDefaultLayout1=new BlogDefaultLayout();
+                new BlogDefaultLayout();
             }
             //检查完成后，继续类的内容
             lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString()); //语言接口初始化
@@ -74,7 +74,7 @@ namespace telrevex
             //检查CACHE["Language"]是否存在，如果不存在，读取配置文件和数据库,并重新写入CACHE.
             if (HttpContext.Current.Cache["Language"] == null)
             {
-                BlogDefaultLayout blogDefaultLayout1=new BlogDefaultLayout();
+                new BlogDefaultLayout();
             }
             //检查完成后，继续类的内容
             lan = new BLanguage(HttpContext.Current.Cache["Language"].ToString()); //语言接口初始化

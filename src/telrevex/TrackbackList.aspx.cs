@@ -102,7 +102,7 @@ namespace telrevex
             }
 
             pdsTrackbackList.AllowPaging = true;
-            pdsTrackbackList.PageSize = (int)(short)(Cache["listEntryPerPage"]);
+            pdsTrackbackList.PageSize = (short)Cache["listEntryPerPage"];
 
             if (page < 1)
             {

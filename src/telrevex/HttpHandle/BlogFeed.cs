@@ -14,7 +14,7 @@ namespace telrevex.HttpHandle
         public string CreateRss(HttpRequest Request, Cache cache)
         {
             //初始化字符函数
-            CharsClass ccRecentCommentList = new CharsClass();
+            CharsClass charsClass = new CharsClass();
 
             //用于生成RSS的字符串
             StringBuilder strRss = new StringBuilder("");
@@ -45,7 +45,7 @@ namespace telrevex.HttpHandle
             //初始化数据库
             Prirolor.DataHandle.OleDb.DataHandle bhLatestArticles = new Prirolor.DataHandle.OleDb.DataHandle(HttpContext.Current.Application["Bk.DataHandle.OleDb"].ToString());
             bhLatestArticles.TargetTableName = "blog_Article, blog_Category";
-            bhLatestArticles.DbSelectRecordCount = (int)(short)cache["recentArticleList"];
+            bhLatestArticles.DbSelectRecordCount = (short)cache["recentArticleList"];
             bhLatestArticles.DbSelectRecordFields = "log_id, log_catID, log_title, log_author, log_content, log_postTime, cat_name";
             bhLatestArticles.DbSelectArrayFields = "log_postTime DESC";
             bhLatestArticles.DbConditionAdd("log_catID", "cat_id");
@@ -62,7 +62,7 @@ namespace telrevex.HttpHandle
             {
                 bhLatestArticles.Reset();
                 bhLatestArticles.TargetTableName = "blog_Article, blog_Comment";
-                bhLatestArticles.DbSelectRecordCount = (int)(short)cache["recentCommentList"];
+                bhLatestArticles.DbSelectRecordCount = (short)cache["recentCommentList"];
                 bhLatestArticles.DbSelectRecordFields = "blog_Article.log_id, log_title, comm_id, comm_content, comm_author, comm_Email, comm_postTime";
                 bhLatestArticles.DbSelectArrayFields = "comm_postTime DESC";
                 bhLatestArticles.DbConditionAdd("blog_Article.log_id", "blog_Comment.log_id");
@@ -113,10 +113,10 @@ namespace telrevex.HttpHandle
                     strRss.AppendFormat("      <category><![CDATA[{0}]]></category> \r\n", odrLatestArticles["cat_name"].ToString());
                     strRss.AppendFormat("      <author><![CDATA[{0} <{1}>]]></author> \r\n", cache["blogWebMaster"].ToString(), cache["blogWebMasterEmail"].ToString());
                     strRss.AppendFormat("      <pubDate>{0}</pubDate> \r\n", ((DateTime)odrLatestArticles["log_postTime"]).ToString("r"));
-                    string tempstr = ccRecentCommentList.Text_Remove_WebTag(odrLatestArticles["log_content"].ToString());
-                    if ((Int32)ccRecentCommentList.Text_Length(tempstr) > (short)cache["contentAutoSplitChars"])
+                    string tempstr = charsClass.Text_Remove_WebTag(odrLatestArticles["log_content"].ToString());
+                    if (charsClass.Text_Length(tempstr) > (short)cache["contentAutoSplitChars"])
                     {
-                        tempstr = ccRecentCommentList.Text_Substring(tempstr, (int)(short)cache["contentAutoSplitChars"]);
+                        tempstr = charsClass.Text_Substring(tempstr, (short)cache["contentAutoSplitChars"]);
                     }
                     else
                     {

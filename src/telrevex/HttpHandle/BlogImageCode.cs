@@ -46,7 +46,7 @@ namespace telrevex.HttpHandle
             for (int b = 0; b < checkCode.Length; b++)
             {
                 iColor = rnd.Next(cArray.Length);
-                x = rnd.Next(5);
+                x = rnd.Next(sFont.Length);
                 Font ft = new Font(sFont[x], 10, FontStyle.Bold);
                 Brush bs = new SolidBrush(cArray[iColor]);
                 int y2 = 4;

@@ -86,7 +86,7 @@ namespace telrevex.Layout
                 }
                 else
                 {
-                    int seestep = ((int)(keeppageindex / 2));
+                    int seestep = keeppageindex / 2;
 
                     if (PageCount < Pageindex + seestep)
                     {
